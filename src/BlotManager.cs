@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class BlotManager : Singleton<BlotManager>
+{
+	float current;
+	float min = 1, max = 1.9f, step = 0.1f;
+
+	void Start ()
+	{
+		current = min;
+	}
+
+	/// <summary>
+	/// Cycles through 1.1..1.9 in steps of 0.1, then starts again at 1.
+	/// </summary>
+	public float GetZPosition ()
+	{
+		current += step;
+
+		if (current > max)
+			current = min;
+
+		return current;
+	}
+}

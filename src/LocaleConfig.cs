@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class LocaleConfig{
+
+	public Dictionary<string,int> localizations;
+}

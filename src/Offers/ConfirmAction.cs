@@ -1,0 +1,16 @@
+namespace Offers
+{
+    /// <summary>
+    /// Confirm popup: closes like CloseAction and shows the reward formatted with thousand
+    /// separators.
+    /// </summary>
+    public class ConfirmAction : CloseAction
+    {
+        public ConfirmAction(ActionData data, UIElement[] elements, long reward)
+            : base(data, elements)
+        {
+            var fmt = reward.ToString("0,0");
+            InitializeLabel("LabelId", fmt);
+        }
+    }
+}
