@@ -16,6 +16,7 @@ public class CheckNextLevel : GameStateFsmAction
 	public override void OnEnter()
 	{
 		base.OnEnter();
+		launchRatePopup = launchGooglePlusPopup = false;
 		GameStateFsmAction.diamondsController.UpdateView();
 
 		if (GameStateFsmAction.diamondsController.CheckNewLevel())

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Text;
 using GameLogic;
-using SocialNetwork;
 
 /// <summary>
 /// On-screen debug panel with test buttons and a rolling log of the last 20 messages.
@@ -47,7 +46,7 @@ public class DebugPanel : MonoBehaviour {
     }
 
     private void NextLevel() {
-		GameLogic.GameManager manager = GameContext.GameLogic;
+		GameLogicWrapper manager = GameContext.GameLogic;
 		if (manager != null) {
             Diamonds diamonds = manager.Diamonds;
             Coins coins = manager.Coins;

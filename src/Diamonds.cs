@@ -76,7 +76,7 @@ public class Diamonds {
     public void TakeBonus() {
         // Only coin bonuses are mirrored into the fee. Other bonus types are not applied here.
         foreach (var bonus in NextLevelBonus) {
-            if (bonus.type == TBonus.Coins) {
+            if (bonus.type == GameClassBonus.cbCoins) {
                 fee.stop(fee.startCoins(bonus.value));
             }
         }

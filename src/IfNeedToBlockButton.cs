@@ -40,7 +40,7 @@ public class IfNeedToBlockButton : ConditionState
 
     private static bool HasFreezeLine(GameLogicWrapper gameLogic)
     {
-        return gameLogic.SpinResult.FreespinLine != null;
+        return gameLogic.SpinResult.FreezeLine != null;
     }
 
     /// <summary>

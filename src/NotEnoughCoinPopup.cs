@@ -28,7 +28,7 @@ public class NotEnoughCoinPopup : MonoBehaviour
 
 	protected void OnEnable()
 	{
-		if (ApplicationManager.Instance.CurrentMode == GameMode.Real)
+		if (ApplicationManager.Instance.CurrentMode == ApplicationManager.Mode.prch)
 		{
 			AudioManager.PlaySound(ConstCoinPusher.SOUND_NOT_ENOUGH_COIN);
 			anim.Play(@"NotEnoughCoinsPopup-Show");

@@ -26,7 +26,7 @@ public static class PersistenceManager
         return persistance.GetFloat(key, defaultValue);
     }
 
-    public static int GetInt(string key, int defaultValue)
+    public static int GetInt(string key, int defaultValue = 0)
     {
         return persistance.GetInt(key, defaultValue);
     }

@@ -183,6 +183,7 @@ public class ShowTotalWinPopup : GameStateFsmAction
 
         public override void Execute()
         {
+            manager.BonusGameFinished += Manager_BonusGameFinished;
             switch (currentMode)
             {
                 case Mode.Coins:
@@ -197,6 +198,12 @@ public class ShowTotalWinPopup : GameStateFsmAction
             }
         }
 
+        private void Manager_BonusGameFinished()
+        {
+            manager.BonusGameFinished -= Manager_BonusGameFinished;
+            InvokeNextActions();
+        }
+
         public enum Mode
         {
             Coins,
@@ -209,19 +216,21 @@ public class ShowTotalWinPopup : GameStateFsmAction
 }
 
 /// <summary>
-/// Completes once the rate popup is no longer showing. The popup is not opened by this action.
+/// Shows the rate popup and completes once it is no longer showing. It runs on the persistent
+/// PopupsManager, so the wait goes on while the popup itself is hidden.
 /// </summary>
 public class ShowRatePopupAction : CoroutineAction
 {
     private RatePopup popup;
 
     public ShowRatePopupAction(RatePopup popup)
-        : base(popup, ShowPopup(popup))
+        : base(PopupsManager.Instance, ShowPopup(popup))
     {
     }
 
     private static IEnumerator ShowPopup(RatePopup popup)
     {
+        popup.Show();
         while (popup.IsShowing)
         {
             yield return null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Symphony.Unity.Common.Networking;
 using UnityEngine;
-using Configurations;
 
 /// <summary>
 /// Singleton bridge that forwards calls to the native Android class and receives its callbacks;
@@ -237,7 +236,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
     /// <summary>
     /// Returns false when no sync info exists; each texture is required only when its flag is set.
     /// </summary>
-    public bool IsSyncDataReady(bool withTexture, bool withSplash)
+    public bool IsSyncDataReady(bool withTexture = true, bool withSplash = false)
     {
         bool result = true;
         if (CurrentSyncInfo != null)

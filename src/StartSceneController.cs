@@ -68,7 +68,7 @@ public class StartSceneController : MonoBehaviour
       Slots.GameFlow.GameFlow gameFlow = GameContext.GameFlow;
       foreach (var game in gameFlow.Games)
       {
-        if (game.PortalType == Slots.GameFlow.Game.Type.Offline)
+        if (game.PortalType == HybridLobby.PortalType.LocalGame)
         {
           scenesManager.LoadGame(game);
           // Only the first offline game in the flow is loaded.

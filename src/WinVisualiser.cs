@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameLogic;
 using UnityEngine;
-using Utils;
 
 public class WinVisualiser : MonoBehaviour
 {

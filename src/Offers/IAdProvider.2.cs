@@ -1,6 +1,6 @@
 namespace Offers
 {
-    public interface IAdProvider
+    public partial interface IAdProvider
     {
         /// <summary>
         /// Closing is reported through two events; offer walls have their own event and argument

@@ -23,27 +23,7 @@ namespace Offers
 	/// Common surface for every ad network; a Show method may only be called after its CanShow
 	/// returned true, as unsupported types throw NotSupportedException.
 	/// </summary>
-	public interface IAdProvider
+	public partial interface IAdProvider
 	{
-		event EventHandler<AdClosedEventArgs> CloseAd;
-		event EventHandler<OfferWallClosedEventArgs> CloseOfferWall;
-
-		void Initialize();
-
-		bool CanShowInterstitial();
-		bool CanShowRewardedVideo();
-		bool CanShowOfferWall();
-  
-		void ShowInterstitial();
-		void ShowRewardedVideo();
-		void ShowOfferWall();
-
-        void OnApplicationPause(bool pauseStatus);
-
-		//Можно ли этот рекламный провайдер показывать
-		bool IsSupported { get; }
-
-		//Отладочная информация, что происходит
-        string StateMassage { get; }
 	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Group of a debug panel message.
+/// </summary>
+public enum DebugPanelGroup
+{
+    Offers
+}

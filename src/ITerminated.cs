@@ -1,0 +1,7 @@
+/// <summary>
+/// An action that can be stopped before it completes.
+/// </summary>
+public interface ITerminated
+{
+    void Terminate();
+}

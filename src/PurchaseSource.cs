@@ -1,0 +1,9 @@
+/// <summary>
+/// Where a purchase was started.
+/// </summary>
+public enum PurchaseSource
+{
+    SlotPurchase,
+    Dozer,
+    Fruit
+}

@@ -1,0 +1,155 @@
+// Stand-in for the Chartboost ad SDK: static calls and events; adverts load only when the host makes them available.
+using System;
+using UnityEngine;
+
+namespace ChartboostSDK
+{
+	public class Chartboost : MonoBehaviour
+	{
+		/// <summary>Host side (tests): while true, a cache request of that kind loads an advert.</summary>
+		public static bool InterstitialAvailable;
+		public static bool RewardedVideoAvailable;
+		/// <summary>Host side (tests): a shown advert reports a click before its close.</summary>
+		public static bool ClickOnShow;
+
+		public static event Action<bool> didInitialize;
+		public static event Action<CBLocation> didCacheInterstitial;
+		public static event Action<CBLocation> didCacheRewardedVideo;
+		public static event Action<CBLocation> didClickInterstitial;
+		public static event Action<CBLocation> didClickRewardedVideo;
+		public static event Action<CBLocation> didCloseInterstitial;
+		public static event Action<CBLocation> didCloseRewardedVideo;
+		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;
+		public static event Action<CBLocation, CBImpressionError> didFailToLoadRewardedVideo;
+
+		private static bool initialized;
+		private static bool interstitialCached;
+		private static bool rewardedCached;
+
+		/// <summary>Host side: back to the start state (no adverts, no listeners, not initialized, no app id).</summary>
+		public static void Reset()
+		{
+			InterstitialAvailable = RewardedVideoAvailable = ClickOnShow = false;
+			initialized = interstitialCached = rewardedCached = false;
+			didInitialize = null;
+			didCacheInterstitial = didCacheRewardedVideo = didClickInterstitial = didClickRewardedVideo = didCloseInterstitial = didCloseRewardedVideo = null;
+			didFailToLoadInterstitial = didFailToLoadRewardedVideo = null;
+			CBSettings.AppId = CBSettings.AppSecret = "";
+		}
+
+		public static Chartboost Create()
+		{
+			GameObject go = new GameObject("Chartboost");
+			DontDestroyOnLoad(go);
+			return go.AddComponent<Chartboost>();
+		}
+
+		private void Start()
+		{
+			initialized = true;
+			if (didInitialize != null) didInitialize(true);
+		}
+
+		public static bool isInitialized()
+		{
+			return initialized;
+		}
+
+		public static void setAutoCacheAds(bool autoCache)
+		{
+		}
+
+		public static bool hasInterstitial(CBLocation location)
+		{
+			return interstitialCached;
+		}
+
+		public static bool hasRewardedVideo(CBLocation location)
+		{
+			return rewardedCached;
+		}
+
+		public static void cacheInterstitial(CBLocation location)
+		{
+			interstitialCached = InterstitialAvailable;
+			Cached(location, interstitialCached, didCacheInterstitial, didFailToLoadInterstitial);
+		}
+
+		public static void cacheRewardedVideo(CBLocation location)
+		{
+			rewardedCached = RewardedVideoAvailable;
+			Cached(location, rewardedCached, didCacheRewardedVideo, didFailToLoadRewardedVideo);
+		}
+
+		public static void showInterstitial(CBLocation location)
+		{
+			bool had = interstitialCached;
+			interstitialCached = false;
+			Show(location, had, didClickInterstitial, didCloseInterstitial, didFailToLoadInterstitial);
+		}
+
+		public static void showRewardedVideo(CBLocation location)
+		{
+			bool had = rewardedCached;
+			rewardedCached = false;
+			Show(location, had, didClickRewardedVideo, didCloseRewardedVideo, didFailToLoadRewardedVideo);
+		}
+
+		private static void Cached(CBLocation location, bool ok, Action<CBLocation> cached, Action<CBLocation, CBImpressionError> failed)
+		{
+			if (ok)
+			{
+				if (cached != null) cached(location);
+			}
+			else if (failed != null) failed(location, CBImpressionError.NoAdFound);
+		}
+
+		private static void Show(CBLocation location, bool had, Action<CBLocation> click, Action<CBLocation> close, Action<CBLocation, CBImpressionError> failed)
+		{
+			if (!had)
+			{
+				if (failed != null) failed(location, CBImpressionError.NoAdFound);
+				return;
+			}
+			if (ClickOnShow && click != null) click(location);
+			if (close != null) close(location);
+		}
+	}
+
+	public class CBLocation
+	{
+		public static readonly CBLocation Default = new CBLocation();
+	}
+
+	public enum CBImpressionError
+	{
+		NoAdFound
+	}
+
+	/// <summary>App ids and secrets; empty (Chartboost unsupported) unless the host sets them.</summary>
+	public static class CBSettings
+	{
+		public static string AppId = "";
+		public static string AppSecret = "";
+
+		public static string getAndroidAppId()
+		{
+			return AppId;
+		}
+
+		public static string getAndroidAppSecret()
+		{
+			return AppSecret;
+		}
+
+		public static string getAmazonAppId()
+		{
+			return AppId;
+		}
+
+		public static string getAmazonAppSecret()
+		{
+			return AppSecret;
+		}
+	}
+}

@@ -1,0 +1,35 @@
+// Stand-in for the FingerGestures plug-in: fingers, and the host side that delivers a swipe as OnFingerMove.
+using UnityEngine;
+
+public class FingerGestures
+{
+	public class Finger
+	{
+		public Vector2 Position { get; set; }
+		public Vector2 PreviousPosition { get; set; }
+
+		public Vector2 DeltaPosition
+		{
+			get { return Position - PreviousPosition; }
+		}
+	}
+
+	/// <summary>
+	/// Host side: a finger moves over target (a rightward stroke of 60 screen pixels, unless from and to
+	/// are given). Every active object in the scene gets the OnFingerMove message, with
+	/// a FingerMotionEvent whose Selection is target; the handlers filter on Selection.
+	/// </summary>
+	public static void Swipe(GameObject target)
+	{
+		Swipe(target, new Vector2(-30, 0), new Vector2(30, 0));
+	}
+
+	public static void Swipe(GameObject target, Vector2 from, Vector2 to)
+	{
+		var e = new FingerMotionEvent(new Finger { PreviousPosition = from, Position = to }, target);
+		foreach (var gameObject in Object.FindObjectsOfType<GameObject>())
+		{
+			gameObject.SendMessage("OnFingerMove", e, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

@@ -1,0 +1,85 @@
+// Stand-in for the in-app store plug-in: products with prices; a purchase fails unless the host marks it paid.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class IOSInAppPurchaseManager
+{
+	/// <summary>Host side (tests): the next purchase is paid (then this resets to false).</summary>
+	public static bool PayNext;
+	/// <summary>Host side (tests): every purchase of these product ids is paid.</summary>
+	public static readonly HashSet<string> PaidProducts = new HashSet<string>();
+	/// <summary>Host side: product prices by id; other ids cost DefaultPrice.</summary>
+	public static readonly Dictionary<string, float> Prices = new Dictionary<string, float>();
+	public static float DefaultPrice = 0.99f;
+	public static string CurrencyCode = "USD";
+	/// <summary>Host side: product ids of the paid purchases, in order.</summary>
+	public static readonly List<string> Bought = new List<string>();
+
+	private static IOSInAppPurchaseManager instance = new IOSInAppPurchaseManager();
+
+	/// <summary>Host side: a fresh store (not loaded, no listeners), nothing paid, default prices, nothing bought.</summary>
+	public static void Reset()
+	{
+		instance = new IOSInAppPurchaseManager();
+		PayNext = false;
+		PaidProducts.Clear();
+		Prices.Clear();
+		DefaultPrice = 0.99f;
+		CurrencyCode = "USD";
+		Bought.Clear();
+	}
+
+	public static IOSInAppPurchaseManager Instance
+	{
+		get { return instance; }
+	}
+
+	/// <summary>Raised by LoadStore: true when the store is reachable.</summary>
+	public event Action<bool> StoreLoaded;
+	/// <summary>Raised by BuyProduct with the product id.</summary>
+	public event Action<string> PurchaseSucceeded;
+	/// <summary>Raised by BuyProduct with the product id and the reason.</summary>
+	public event Action<string, string> PurchaseFailed;
+
+	public bool IsStoreLoaded { get; private set; }
+
+	/// <summary>Connects to the store; it fails while the device is offline.</summary>
+	public void LoadStore()
+	{
+		IsStoreLoaded = Application.internetReachability != NetworkReachability.NotReachable;
+		if (StoreLoaded != null) StoreLoaded(IsStoreLoaded);
+	}
+
+	public IOSProductTemplate GetProductById(string id)
+	{
+		float price;
+		if (!Prices.TryGetValue(id, out price)) price = DefaultPrice;
+		return new IOSProductTemplate { id = id, price = price, currencyCode = CurrencyCode };
+	}
+
+	public void BuyProduct(string id)
+	{
+		bool paid = IsStoreLoaded && (PayNext || PaidProducts.Contains(id));
+		PayNext = false;
+		if (paid)
+		{
+			Bought.Add(id);
+			if (PurchaseSucceeded != null) PurchaseSucceeded(id);
+		}
+		else if (PurchaseFailed != null) PurchaseFailed(id, IsStoreLoaded ? "not paid" : "store not loaded");
+	}
+}
+
+public class IOSProductTemplate
+{
+	public string id;
+	public float price;
+	public string currencyCode;
+
+	/// <summary>The price as the store shows it, e.g. "0.99 USD".</summary>
+	public string localizedPrice
+	{
+		get { return price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " " + currencyCode; }
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Vectrosity plug-in: line joins.
+namespace Vectrosity
+{
+	public enum Joins
+	{
+		Weld
+	}
+}

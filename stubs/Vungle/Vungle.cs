@@ -1,0 +1,66 @@
+// Stand-in for the Vungle ad SDK: static calls and events; an advert plays only when the host makes one available.
+using System;
+using System.Collections.Generic;
+
+public static class Vungle
+{
+	/// <summary>Host side (tests): while true an advert is available and plays when asked.</summary>
+	public static bool AdvertAvailable;
+	/// <summary>Host side (tests): a played advert reports its call to action as clicked.</summary>
+	public static bool ClickOnShow;
+
+	public static event Action<AdFinishedEventArgs> onAdFinishedEvent;
+	public static event Action<bool> adPlayableEvent;
+	public static event Action<string> onLogEvent;
+
+	/// <summary>Host side: back to the start state (no advert, no listeners).</summary>
+	public static void Reset()
+	{
+		AdvertAvailable = ClickOnShow = false;
+		onAdFinishedEvent = null;
+		adPlayableEvent = null;
+		onLogEvent = null;
+	}
+
+	public static void init(string androidAppId, string iosAppId, string windowsAppId)
+	{
+		if (adPlayableEvent != null) adPlayableEvent(AdvertAvailable);
+	}
+
+	public static void setLogEnable(bool enable)
+	{
+	}
+
+	public static void onPause()
+	{
+	}
+
+	public static void onResume()
+	{
+	}
+
+	public static bool isAdvertAvailable()
+	{
+		return AdvertAvailable;
+	}
+
+	public static void playAdWithOptions(Dictionary<string, object> options)
+	{
+		if (!AdvertAvailable)
+		{
+			if (onLogEvent != null) onLogEvent("no advert available");
+			return;
+		}
+		if (onAdFinishedEvent != null) onAdFinishedEvent(new AdFinishedEventArgs { WasCallToActionClicked = ClickOnShow });
+	}
+}
+
+public class AdFinishedEventArgs : EventArgs
+{
+	public bool WasCallToActionClicked { get; set; }
+}
+
+public enum VungleAdOrientation
+{
+	Portrait
+}
