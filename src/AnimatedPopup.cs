@@ -26,6 +26,7 @@ public class AnimatedPopup : MonoBehaviour
 
 	private bool showing;
 	private bool hiding;
+	private int shows;
 
 	public event Action Hided;
 
@@ -41,6 +42,7 @@ public class AnimatedPopup : MonoBehaviour
 
 	public virtual void Show()
 	{
+		shows++;
 		hiding = false;
 		showing = true;
 		View.SetActive(true);
@@ -58,10 +60,17 @@ public class AnimatedPopup : MonoBehaviour
 	protected IEnumerator HideCoroutine()
 	{
 		hiding = true;
+		var show = shows;
 		var time = Play(hideAnimationName, soundKeyForHiding);
 		for (float elapsed = 0; elapsed < time; elapsed += Time.unscaledDeltaTime)
 		{
 			yield return null;
+		}
+
+		// A Show during the hide keeps the popup open.
+		if (show != shows)
+		{
+			yield break;
 		}
 
 		hiding = false;

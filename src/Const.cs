@@ -55,7 +55,7 @@ public static class Const
 	public const string SOUND_FREEZE_OUT = "FreezeOut";
 	public const string SOUND_RAGE_IN = "RageIn";
 	public const string SOUND_RAGE_OUT = "RageOut";
-	public const string SOUND_GAME_START = "FruitGameStart";
+	public const string SOUND_GAME_START = "GameStart";
 	public const string SOUND_BUY_COINS_SCREEN = "BuyCoinsScreen";
 
 	public const string PLAYLIST_MUSIC = "FruitMusic";

@@ -20,7 +20,7 @@ public static class MessengerInternal
         }
         else if (d != null && d.GetType() != listenerBeingAdded.GetType())
         {
-            throw new InvalidOperationException(string.Format("Attempting to add listener with inconsistent signature for event type {0}. Current listeners have type {1} and listener being added has type {2}", eventType, d.GetType().Name, listenerBeingAdded.GetType().Name));
+            throw new InvalidOperationException(string.Format("Listener of event type {0} has type {2}, but its listeners have type {1}", eventType, d.GetType().Name, listenerBeingAdded.GetType().Name));
         }
     }
 

@@ -19,6 +19,7 @@ public class MinigamesManager : MonoBehaviour
 	protected WheelOfFortuneBonusGamePopup wheelOfFortunePopup;
 
 	private GameObject minigameView;
+	private BonusGamePopup shownPopup;
 	private bool withAds;
 
 	public static MinigamesManager Instance { get; private set; }
@@ -105,7 +106,7 @@ public class MinigamesManager : MonoBehaviour
 			GameLogicAdapter.AddCoins(coins);
 			if (BaseGenericSingleton<SlibBridge>.Instance.IsSyncDataReady())
 			{
-				wheelOfFortunePopup.Hided += Popup_Hided;
+				WaitFor(wheelOfFortunePopup);
 				wheelOfFortunePopup.Show();
 			}
 			else
@@ -117,15 +118,20 @@ public class MinigamesManager : MonoBehaviour
 		{
 			var prize = GameContext.GameLogic.LastAdvertiserCoins;
 			GameLogicAdapter.AddCoins(coins + prize);
-			notificationPopup.Hided += Popup_Hided;
+			WaitFor(notificationPopup);
 			notificationPopup.Show(coins + prize, prize);
 		}
 	}
 
+	private void WaitFor(BonusGamePopup popup)
+	{
+		shownPopup = popup;
+		popup.Hided += Popup_Hided;
+	}
+
 	private void Popup_Hided()
 	{
-		notificationPopup.Hided -= Popup_Hided;
-		wheelOfFortunePopup.Hided -= Popup_Hided;
+		shownPopup.Hided -= Popup_Hided;
 		Finish();
 	}
 

@@ -53,8 +53,11 @@ namespace GameLogic
         {
             this.io = io;
             this.random = random;
-            // "game" holds the economy and the special symbol ids (see its keys below); "exp" is the
-            // experience span of each level, from level 0.
+            // "game": startCoins; bets, each unlocked at a zero-based level (betLevels); spinExp and
+            // crystalExp per bet level, crystalExp stepping up at each of crystalLevels; levelCoins;
+            // giftSeconds and giftCoins; big, extraBig and ultraBig wins as bet multiples; freeSpins
+            // by scatter count; bonusCount and advertiseCoins (a bet multiple); the doubler chance;
+            // the special symbol ids. "exp": the experience span of each level from level 0.
             settings = (JObject)ReadConfig(io, "game");
             exp = new ExpTable(ReadConfig(io, "exp").ToObject<long[]>());
             bets = settings["bets"].ToObject<long[]>();

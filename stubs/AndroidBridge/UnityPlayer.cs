@@ -1,4 +1,4 @@
-// Stand-in for the Android player's UnitySendMessage: native code sends a string message to a live GameObject by name.
+// Stand-in for the Android player's UnitySendMessage: native code sends a string message to a live GameObject by name, delivered at the next frame.
 using UnityEngine;
 
 namespace com.unity3d.player
@@ -7,9 +7,12 @@ namespace com.unity3d.player
 	{
 		public static void UnitySendMessage(string gameObjectName, string methodName, string message)
 		{
-			GameObject target = GameObject.Find(gameObjectName);
-			if (target != null) target.SendMessage(methodName, message);
-			else Debug.LogError("UnitySendMessage: no GameObject " + gameObjectName);
+			NativeCallbacks.Post(delegate
+			{
+				GameObject target = GameObject.Find(gameObjectName);
+				if (target != null) target.SendMessage(methodName, message);
+				else Debug.LogError("UnitySendMessage: no GameObject " + gameObjectName);
+			});
 		}
 	}
 }

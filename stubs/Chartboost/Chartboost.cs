@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost ad SDK: static calls and events; adverts load only when the host makes them available.
+// Stand-in for the Chartboost ad SDK: static calls, events raised at the next frame; adverts load only when the host makes them available.
 using System;
 using UnityEngine;
 
@@ -72,47 +72,59 @@ namespace ChartboostSDK
 		public static void cacheInterstitial(CBLocation location)
 		{
 			interstitialCached = InterstitialAvailable;
-			Cached(location, interstitialCached, didCacheInterstitial, didFailToLoadInterstitial);
+			Loaded(false, interstitialCached, location);
 		}
 
 		public static void cacheRewardedVideo(CBLocation location)
 		{
 			rewardedCached = RewardedVideoAvailable;
-			Cached(location, rewardedCached, didCacheRewardedVideo, didFailToLoadRewardedVideo);
+			Loaded(true, rewardedCached, location);
 		}
 
 		public static void showInterstitial(CBLocation location)
 		{
 			bool had = interstitialCached;
 			interstitialCached = false;
-			Show(location, had, didClickInterstitial, didCloseInterstitial, didFailToLoadInterstitial);
+			Shown(false, had, location);
 		}
 
 		public static void showRewardedVideo(CBLocation location)
 		{
 			bool had = rewardedCached;
 			rewardedCached = false;
-			Show(location, had, didClickRewardedVideo, didCloseRewardedVideo, didFailToLoadRewardedVideo);
+			Shown(true, had, location);
 		}
 
-		private static void Cached(CBLocation location, bool ok, Action<CBLocation> cached, Action<CBLocation, CBImpressionError> failed)
+		private static void Loaded(bool rewarded, bool ok, CBLocation location)
 		{
-			if (ok)
+			NativeCallbacks.Post(delegate
 			{
-				if (cached != null) cached(location);
-			}
-			else if (failed != null) failed(location, CBImpressionError.NoAdFound);
+				Action<CBLocation> cached = rewarded ? didCacheRewardedVideo : didCacheInterstitial;
+				Action<CBLocation, CBImpressionError> failed = rewarded ? didFailToLoadRewardedVideo : didFailToLoadInterstitial;
+				if (ok)
+				{
+					if (cached != null) cached(location);
+				}
+				else if (failed != null) failed(location, CBImpressionError.NoAdFound);
+			});
 		}
 
-		private static void Show(CBLocation location, bool had, Action<CBLocation> click, Action<CBLocation> close, Action<CBLocation, CBImpressionError> failed)
+		/// <summary>A shown advert closes (after a click if ClickOnShow); with none cached the show fails to load.</summary>
+		private static void Shown(bool rewarded, bool had, CBLocation location)
 		{
 			if (!had)
 			{
-				if (failed != null) failed(location, CBImpressionError.NoAdFound);
+				Loaded(rewarded, false, location);
 				return;
 			}
-			if (ClickOnShow && click != null) click(location);
-			if (close != null) close(location);
+			bool clicked = ClickOnShow;
+			NativeCallbacks.Post(delegate
+			{
+				Action<CBLocation> click = rewarded ? didClickRewardedVideo : didClickInterstitial;
+				Action<CBLocation> close = rewarded ? didCloseRewardedVideo : didCloseInterstitial;
+				if (clicked && click != null) click(location);
+				if (close != null) close(location);
+			});
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the in-app store plug-in: products with prices; a purchase fails unless the host marks it paid.
+// Stand-in for the in-app store plug-in: products with prices; answers come at the next frame; a purchase fails unless the host marks it paid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,8 +47,12 @@ public class IOSInAppPurchaseManager
 	/// <summary>Connects to the store; it fails while the device is offline.</summary>
 	public void LoadStore()
 	{
-		IsStoreLoaded = Application.internetReachability != NetworkReachability.NotReachable;
-		if (StoreLoaded != null) StoreLoaded(IsStoreLoaded);
+		bool online = Application.internetReachability != NetworkReachability.NotReachable;
+		NativeCallbacks.Post(delegate
+		{
+			IsStoreLoaded = online;
+			if (StoreLoaded != null) StoreLoaded(online);
+		});
 	}
 
 	public IOSProductTemplate GetProductById(string id)
@@ -61,13 +65,17 @@ public class IOSInAppPurchaseManager
 	public void BuyProduct(string id)
 	{
 		bool paid = IsStoreLoaded && (PayNext || PaidProducts.Contains(id));
+		string reason = IsStoreLoaded ? "not paid" : "store not loaded";
 		PayNext = false;
-		if (paid)
+		if (paid) Bought.Add(id);
+		NativeCallbacks.Post(delegate
 		{
-			Bought.Add(id);
-			if (PurchaseSucceeded != null) PurchaseSucceeded(id);
-		}
-		else if (PurchaseFailed != null) PurchaseFailed(id, IsStoreLoaded ? "not paid" : "store not loaded");
+			if (paid)
+			{
+				if (PurchaseSucceeded != null) PurchaseSucceeded(id);
+			}
+			else if (PurchaseFailed != null) PurchaseFailed(id, reason);
+		});
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Tapjoy SDK: connection, virtual currency balance and tracking; keeps what it was sent.
+// Stand-in for the Tapjoy SDK: connection, virtual currency balance, the offer-wall placement and tracking; answers come at the next frame; keeps what it was sent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,30 +41,42 @@ namespace TapjoyUnity
 		/// <summary>Connects unless the device is offline.</summary>
 		public static void Connect()
 		{
-			IsConnected = Application.internetReachability != NetworkReachability.NotReachable;
-			Action handler = IsConnected ? OnConnectSuccess : OnConnectFailure;
-			if (handler != null) handler();
+			bool online = Application.internetReachability != NetworkReachability.NotReachable;
+			NativeCallbacks.Post(delegate
+			{
+				IsConnected = online;
+				Action handler = online ? OnConnectSuccess : OnConnectFailure;
+				if (handler != null) handler();
+			});
 		}
 
 		public static void GetCurrencyBalance()
 		{
-			if (!IsConnected)
+			bool connected = IsConnected;
+			int balance = Balance;
+			NativeCallbacks.Post(delegate
 			{
-				if (OnGetCurrencyBalanceResponseFailure != null) OnGetCurrencyBalanceResponseFailure("not connected");
-				return;
-			}
-			if (OnGetCurrencyBalanceResponse != null) OnGetCurrencyBalanceResponse(CurrencyName, Balance);
+				if (!connected)
+				{
+					if (OnGetCurrencyBalanceResponseFailure != null) OnGetCurrencyBalanceResponseFailure("not connected");
+				}
+				else if (OnGetCurrencyBalanceResponse != null) OnGetCurrencyBalanceResponse(CurrencyName, balance);
+			});
 		}
 
 		public static void SpendCurrency(int amount)
 		{
-			if (!IsConnected || amount > Balance)
+			string error = !IsConnected ? "not connected" : amount > Balance ? "balance too low" : null;
+			if (error == null) Balance -= amount;
+			int balance = Balance;
+			NativeCallbacks.Post(delegate
 			{
-				if (OnSpendCurrencyResponseFailure != null) OnSpendCurrencyResponseFailure(IsConnected ? "balance too low" : "not connected");
-				return;
-			}
-			Balance -= amount;
-			if (OnSpendCurrencyResponse != null) OnSpendCurrencyResponse(CurrencyName, Balance);
+				if (error != null)
+				{
+					if (OnSpendCurrencyResponseFailure != null) OnSpendCurrencyResponseFailure(error);
+				}
+				else if (OnSpendCurrencyResponse != null) OnSpendCurrencyResponse(CurrencyName, balance);
+			});
 		}
 
 		public static void SetUserLevel(int level)
@@ -116,7 +128,7 @@ namespace TapjoyUnity
 		public void RequestContent()
 		{
 			ready = ContentAvailable && Tapjoy.IsConnected;
-			if (!ready && OnRequestFailure != null) OnRequestFailure(this, "no content available");
+			if (!ready) Failed("no content available");
 		}
 
 		public bool IsContentReady()
@@ -129,12 +141,23 @@ namespace TapjoyUnity
 		{
 			if (!ready)
 			{
-				if (OnRequestFailure != null) OnRequestFailure(this, "no content ready");
+				Failed("no content ready");
 				return;
 			}
 			ready = false;
-			if (OnContentShow != null) OnContentShow(this);
-			if (OnContentDismiss != null) OnContentDismiss(this);
+			NativeCallbacks.Post(delegate
+			{
+				if (OnContentShow != null) OnContentShow(this);
+				if (OnContentDismiss != null) OnContentDismiss(this);
+			});
+		}
+
+		private void Failed(string error)
+		{
+			NativeCallbacks.Post(delegate
+			{
+				if (OnRequestFailure != null) OnRequestFailure(this, error);
+			});
 		}
 	}
 }

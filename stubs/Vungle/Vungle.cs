@@ -1,4 +1,4 @@
-// Stand-in for the Vungle ad SDK: static calls and events; an advert plays only when the host makes one available.
+// Stand-in for the Vungle ad SDK: static calls, events raised at the next frame; an advert plays only when the host makes one available.
 using System;
 using System.Collections.Generic;
 
@@ -24,7 +24,11 @@ public static class Vungle
 
 	public static void init(string androidAppId, string iosAppId, string windowsAppId)
 	{
-		if (adPlayableEvent != null) adPlayableEvent(AdvertAvailable);
+		bool playable = AdvertAvailable;
+		NativeCallbacks.Post(delegate
+		{
+			if (adPlayableEvent != null) adPlayableEvent(playable);
+		});
 	}
 
 	public static void setLogEnable(bool enable)
@@ -46,12 +50,16 @@ public static class Vungle
 
 	public static void playAdWithOptions(Dictionary<string, object> options)
 	{
-		if (!AdvertAvailable)
+		bool played = AdvertAvailable;
+		AdFinishedEventArgs finished = new AdFinishedEventArgs { WasCallToActionClicked = ClickOnShow };
+		NativeCallbacks.Post(delegate
 		{
-			if (onLogEvent != null) onLogEvent("no advert available");
-			return;
-		}
-		if (onAdFinishedEvent != null) onAdFinishedEvent(new AdFinishedEventArgs { WasCallToActionClicked = ClickOnShow });
+			if (!played)
+			{
+				if (onLogEvent != null) onLogEvent("no advert available");
+			}
+			else if (onAdFinishedEvent != null) onAdFinishedEvent(finished);
+		});
 	}
 }
 

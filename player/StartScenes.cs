@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using Offers;
+using UnityEngine;
+
+/// <summary>
+/// The Start scene (SingletonManager with the singleton prefabs, and StartSceneController), the
+/// Loading scene and the lobby, built as the editor scenes hold them.
+/// </summary>
+public static class StartScenes
+{
+    public static void Register()
+    {
+        EngineHost.RegisterScene("Start", BuildStart);
+        EngineHost.RegisterScene("Loading", BuildLoading);
+        EngineHost.RegisterScene("Lobby", BuildLobby);
+    }
+
+    public static GameObject MainCamera(Transform parent)
+    {
+        GameObject camera = SceneKit.Node("Main Camera", parent);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        return camera;
+    }
+
+    private static void BuildStart()
+    {
+        GameObject root = SceneKit.Node("Start", null);
+        MainCamera(root.transform);
+        var manager = SceneKit.Child<SingletonManager>("SingletonManager", root.transform);
+        manager.singletons = Singletons();
+        SceneKit.Child<StartSceneController>("StartSceneController", root.transform);
+        root.SetActive(true);
+    }
+
+    /// <summary>
+    /// In an order whose Awake dependencies hold: the bridge before the persistence that a Hybrid
+    /// build reads through it, resources before the game flow and the popups, payments before
+    /// offers.
+    /// </summary>
+    private static BaseSingleton[] Singletons()
+    {
+        var list = new List<BaseSingleton>();
+        list.Add(SceneKit.Prefab<SlibBridge>("SlibBridge"));
+        var resources = SceneKit.NewPrefab("ResourcesManager").AddComponent<ResourcesManager>();
+        resources.assetsBundlesManager = resources.gameObject.AddComponent<AssetsBundlesManager>();
+        list.Add(resources);
+        list.Add(SceneKit.Prefab<GameFlowManager>("GameFlowManager"));
+        list.Add(SceneKit.Prefab<ApplicationManager>("ApplicationManager"));
+        list.Add(SceneKit.Prefab<PaymentManager>("PaymentManager"));
+        list.Add(SceneKit.Prefab<AudioManager>("AudioManager"));
+        list.Add(SceneKit.Prefab<PopupsManager>("PopupsManager"));
+        list.Add(SceneKit.Prefab<ScenesManager>("ScenesManager"));
+        list.Add(Offers());
+        list.Add(SceneKit.Prefab<QualityManager>("QualityManager"));
+        list.Add(SceneKit.Prefab<DebugManager>("DebugManager"));
+        return list.ToArray();
+    }
+
+    private static OffersManager Offers()
+    {
+        var offers = SceneKit.NewPrefab("OffersManager").AddComponent<OffersManager>();
+        // The offer template is an animated popup without a view of its own: each offer brings one.
+        GameObject template = SceneKit.Node("OfferPopup", offers.transform);
+        SceneKit.Set(offers, "popupTemplate", template.AddComponent<AnimatedPopup>());
+        var timer = SceneKit.Child<TimerView>("TimerIcon", offers.transform);
+        timer.gameObject.SetActive(false);
+        SceneKit.Set(offers, "timerIcon", timer);
+        SceneKit.Wire(offers, 0);
+        SceneKit.Get<GameObject>(offers, "waitIcon").SetActive(false);
+        return offers;
+    }
+
+    private static void BuildLoading()
+    {
+        GameObject root = SceneKit.Node("Loading", null);
+        MainCamera(root.transform);
+        SceneKit.Child<LoadingSplashScreenController>("LoadingSplashScreen", root.transform);
+        root.SetActive(true);
+    }
+
+    /// <summary>
+    /// The lobby: a play button for each game of the flow (enabled once unlocked), and buttons to the next and previous
+    /// lobby.
+    /// </summary>
+    private static void BuildLobby()
+    {
+        GameObject root = SceneKit.Node("Lobby", null);
+        MainCamera(root.transform);
+        foreach (Slots.GameFlow.Game game in GameContext.GameFlow.Games)
+        {
+            Slots.GameFlow.Game target = game;
+            var play = SceneKit.Child<UIButton>("Play" + game.Scene.Name, root.transform);
+            play.isEnabled = game.UnlockLevel <= GameContext.GameLogic.CurrentLevel;
+            EventDelegate.Set(play.onClick, () => ScenesManager.Instance.LoadGame(target));
+        }
+        var next = SceneKit.Child<UIButton>("NextLobby", root.transform);
+        EventDelegate.Set(next.onClick, () => ScenesManager.Instance.TryToLoadNextLobby());
+        var previous = SceneKit.Child<UIButton>("PreviousLobby", root.transform);
+        EventDelegate.Set(previous.onClick, () => ScenesManager.Instance.TryToLoadPreviousLobby());
+        root.SetActive(true);
+    }
+}
