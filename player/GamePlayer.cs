@@ -19,10 +19,14 @@ public class GamePlayer
         EngineHost.Log = output;
     }
 
-    /// <summary>Builds the Start scene and runs until the first lobby or game has loaded.</summary>
+    /// <summary>Builds the Start scene and runs until the first lobby or game has loaded and the offers have their tags.</summary>
     public void Boot()
     {
         StartScenes.Register();
+        Minigames.Register();
+        SlotScene.Register();
+        // The offer views ship as a bundle folder (src/Resources/Bundles/offers), read through a file URL.
+        Configuration.Instance.assetBundlesServer = new Uri(Path.Combine(EngineHost.ResourcesRoot, "Bundles") + "/").AbsoluteUri;
         Application.LoadLevel("Start");
         for (float waited = 0; waited < 120 && !EngineHost.QuitRequested; waited += EngineHost.FrameDuration)
         {
@@ -30,7 +34,12 @@ public class GamePlayer
             ScenesManager scenes = ScenesManager.Instance;
             if (scenes != null && !scenes.IsLoading && (scenes.IsLobby || scenes.IsGame))
             {
-                break;
+                if (Offers.OffersManager.Instance.Initialized)
+                {
+                    break;
+                }
+                // The tags wait for the config server's answer, which comes in real time.
+                System.Threading.Thread.Sleep(1);
             }
         }
     }
@@ -82,6 +91,17 @@ public class GamePlayer
                 EngineHost.Resume();
                 Frame();
                 break;
+            case "swipe":
+                FingerGestures.Swipe(SceneKit.Find(argument));
+                Frame();
+                break;
+            case "drop":
+                if (CoinManager.Instance != null)
+                {
+                    CoinManager.Instance.Drop(Vector3.up);
+                }
+                Frame();
+                break;
             case "show":
                 output.Write(Show());
                 break;
@@ -111,6 +131,11 @@ public class GamePlayer
     {
         var text = new StringBuilder();
         text.AppendLine("Scene: " + Application.loadedLevelName);
+        string game = SlotScene.Describe();
+        if (game != null)
+        {
+            text.AppendLine(game);
+        }
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
         {
             if (!string.IsNullOrEmpty(label.text))

@@ -15,7 +15,12 @@ public static class Program
         {
             if (args[i] == "--data" && i + 1 < args.Length) { EngineHost.DataPath = args[++i]; }
             else if (args[i] == "--slot-mode") { com.unitybridge.android.Bridge.SlotMode = true; }
+            else if (args[i] == "--debug-panel") { Configuration.Instance.debugPanel = true; }
+            else if (args[i] == "--config-server" && i + 1 < args.Length) { new ConfigServer(args[++i], 8765); }
+            else if (args[i] == "--adverts") { AppLovin.InterstitialAvailable = AppLovin.RewardedAvailable = TapjoyUnity.TJPlacement.ContentAvailable = true; }
         }
+        // The promoted game the native side offers (its icon falls back to the default texture).
+        com.unitybridge.android.Bridge.SyncInfo = "{\"id\":\"promo\",\"name\":\"Lucky Reels\"}";
         var player = new GamePlayer(Console.Out);
         player.Boot();
         string line;

@@ -106,7 +106,7 @@ public static class SceneKit
         {
             foreach (FieldInfo f in t.GetFields(Fields))
             {
-                if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
+                if (f.IsInitOnly || f.IsLiteral || f.GetCustomAttribute<NonSerializedAttribute>() != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
                 {
                     continue;
                 }

@@ -29,8 +29,17 @@ public static class StartScenes
         MainCamera(root.transform);
         var manager = SceneKit.Child<SingletonManager>("SingletonManager", root.transform);
         manager.singletons = Singletons();
-        SceneKit.Child<StartSceneController>("StartSceneController", root.transform);
+        SceneKit.Child<ESCHandler>("ESCHandler", root.transform);
         root.SetActive(true);
+        Root<StartSceneController>("StartSceneController");
+    }
+
+    /// <summary>DontDestroyOnLoad keeps a whole root, so an object that keeps itself is a root of its own.</summary>
+    private static void Root<T>(string name) where T : Component
+    {
+        GameObject go = SceneKit.Node(name, null);
+        SceneKit.Add<T>(go);
+        go.SetActive(true);
     }
 
     /// <summary>
@@ -41,7 +50,11 @@ public static class StartScenes
     private static BaseSingleton[] Singletons()
     {
         var list = new List<BaseSingleton>();
-        list.Add(SceneKit.Prefab<SlibBridge>("SlibBridge"));
+        var bridge = SceneKit.Prefab<SlibBridge>("SlibBridge");
+        bridge.defaultGameName = "Slots";
+        bridge.defaultTexture = new Texture2D(2, 2);
+        bridge.defaultSplash = new Texture2D(2, 2);
+        list.Add(bridge);
         var resources = SceneKit.NewPrefab("ResourcesManager").AddComponent<ResourcesManager>();
         resources.assetsBundlesManager = resources.gameObject.AddComponent<AssetsBundlesManager>();
         list.Add(resources);
@@ -49,7 +62,10 @@ public static class StartScenes
         list.Add(SceneKit.Prefab<ApplicationManager>("ApplicationManager"));
         list.Add(SceneKit.Prefab<PaymentManager>("PaymentManager"));
         list.Add(SceneKit.Prefab<AudioManager>("AudioManager"));
-        list.Add(SceneKit.Prefab<PopupsManager>("PopupsManager"));
+        var popups = SceneKit.Prefab<PopupsManager>("PopupsManager");
+        AppViews.Popups(popups);
+        SlotScene.InGamePopups(popups);
+        list.Add(popups);
         list.Add(SceneKit.Prefab<ScenesManager>("ScenesManager"));
         list.Add(Offers());
         list.Add(SceneKit.Prefab<QualityManager>("QualityManager"));
@@ -65,6 +81,7 @@ public static class StartScenes
         SceneKit.Set(offers, "popupTemplate", template.AddComponent<AnimatedPopup>());
         var timer = SceneKit.Child<TimerView>("TimerIcon", offers.transform);
         timer.gameObject.SetActive(false);
+        SceneKit.Get<UIButton>(timer, "button").name = "TrayTimer";
         SceneKit.Set(offers, "timerIcon", timer);
         SceneKit.Wire(offers, 0);
         SceneKit.Get<GameObject>(offers, "waitIcon").SetActive(false);
@@ -75,8 +92,9 @@ public static class StartScenes
     {
         GameObject root = SceneKit.Node("Loading", null);
         MainCamera(root.transform);
-        SceneKit.Child<LoadingSplashScreenController>("LoadingSplashScreen", root.transform);
+        SceneKit.Child<ESCHandler>("ESCHandler", root.transform);
         root.SetActive(true);
+        Root<LoadingSplashScreenController>("LoadingSplashScreen");
     }
 
     /// <summary>
@@ -98,6 +116,7 @@ public static class StartScenes
         EventDelegate.Set(next.onClick, () => ScenesManager.Instance.TryToLoadNextLobby());
         var previous = SceneKit.Child<UIButton>("PreviousLobby", root.transform);
         EventDelegate.Set(previous.onClick, () => ScenesManager.Instance.TryToLoadPreviousLobby());
+        AppViews.Lobby(root.transform);
         root.SetActive(true);
     }
 }

@@ -89,11 +89,12 @@ public class AssetsBundlesManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The url's file name without extension, e.g. "http://host/offers/sale.bundle" gives "sale".
+    /// The url's file name without extension, e.g. "http://host/offers/sale.bundle" gives "sale"; a
+    /// bundle name gives itself.
     /// </summary>
     public string GetAssetBundleNameByUrl(string url, int version)
     {
-        return Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath);
+        return Path.GetFileNameWithoutExtension(url.Contains("://") ? new Uri(url).AbsolutePath : url);
     }
 
     /// <summary>

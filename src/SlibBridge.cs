@@ -270,7 +270,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
         bool titleReady = tagConfigProvider.TryGetObjectByTag("notification_ttl", lang, out title);
         bool messageReady = tagConfigProvider.TryGetObjectByTag("notification_msg", lang, out message);
         bool forceCloseTitleReady = tagConfigProvider.TryGetObjectByTag("notification_fc_ttl", lang, out forceCloseTitle);
-        bool forceCloseMessageReady = tagConfigProvider.TryGetObjectByTag("notification_fc_ttl", lang, out forceCloseMessage);
+        bool forceCloseMessageReady = tagConfigProvider.TryGetObjectByTag("notification_fc_msg", lang, out forceCloseMessage);
 
         // Missing texts are reported but the call still goes ahead, passing whatever the failed
         // lookups returned.
@@ -463,6 +463,9 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     private void PreloadSync()
     {
+        preloadStarted = true;
+        CallNativePreloadFunction();
+        StartCoroutine(LoadSyncInfo());
     }
 
     private void CallNativePreloadFunction()

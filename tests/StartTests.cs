@@ -22,4 +22,11 @@ public class StartTests
         TestGame.Start(data);
         Assert.Equal(2, ApplicationManager.Instance.LaunchNumber);
     }
+
+    [Fact]
+    public void SlotModeStartsTheFirstLocalGame()
+    {
+        TestGame.Start(TestGame.NewDataFolder(), true);
+        Assert.Equal("MythicMaiden", Application.loadedLevelName);
+    }
 }

@@ -15,8 +15,12 @@ public static class TestGame
         return path;
     }
 
-    public static GamePlayer Start(string dataPath, bool slotMode = false)
+    private static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string file = "") => file;
+
+    /// <summary>setup runs after the resets, before the boot (service settings the start reads).</summary>
+    public static GamePlayer Start(string dataPath, bool slotMode = false, Action setup = null)
     {
+        EngineHost.ResourcesRoot = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "src", "Resources");
         EngineHost.Reset();
         com.unitybridge.android.Bridge.Reset();
         IOSInAppPurchaseManager.Reset();
@@ -28,8 +32,10 @@ public static class TestGame
         DarkTonic.MasterAudio.MasterAudio.Reset();
         Messenger.RemoveAllListeners();
         GameContext.GameLogic = null;
+        typeof(RatePopup).GetField("missionComplete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         EngineHost.DataPath = dataPath;
         com.unitybridge.android.Bridge.SlotMode = slotMode;
+        setup?.Invoke();
         var player = new GamePlayer(TextWriter.Null);
         player.Boot();
         return player;

@@ -49,8 +49,10 @@ namespace UnityEngine
 					names.Add(Path.ChangeExtension(Path.GetRelativePath(dir, file), null).Replace('\\', '/'));
 			foreach (var name in names)
 			{
-				var asset = Load(path.TrimEnd('/') + "/" + name, typeof(T)) as T;
-				if (asset != null)
+				var file = path.TrimEnd('/') + "/" + name;
+				var asset = Load(file, typeof(T)) as T;
+				// A prefab or ScriptableObject file is not a text asset.
+				if (asset != null && (typeof(T) != typeof(TextAsset) || Load(file) is TextAsset))
 					found.Add(asset);
 			}
 			return found.ToArray();
