@@ -3,7 +3,8 @@ using Xunit;
 
 public class CoinPusherTests
 {
-    private static GamePlayer OutOfCoins()
+    [Fact]
+    public void OutOfCoinsTheGameStopsAndAsksForMoreAPaidPackContinuesItNoThanksReturnsTheScoreAndTheAdBonusFollows()
     {
         var player = MinigameTests.BonusWin("CoinPusher", MinigamesMode.AdAndCoins);
         for (int i = 0; i < 30; i++)
@@ -11,16 +12,8 @@ public class CoinPusherTests
             player.Command("drop");
         }
         // One coin falls off the table into the score trigger.
-        var coin = Object.FindObjectOfType<Rigidbody>().gameObject;
-        SceneKit.Find("ScoreZone").SendMessage("OnTriggerEnter", coin.GetComponent<Collider>());
+        SceneKit.Find("ScoreZone").SendMessage("OnTriggerEnter", SceneKit.Find("Coin(Clone)").GetComponent<Collider>());
         player.Command("wait 5.1");
-        return player;
-    }
-
-    [Fact]
-    public void OutOfCoinsTheGameStopsAndAsksForMoreAPaidPackContinuesItNoThanksReturnsTheScoreAndTheAdBonusFollows()
-    {
-        var player = OutOfCoins();
         long coins = GameContext.GameLogic.Coins.Value;
         Assert.True(SceneKit.Find("NotEnoughCoinPopup").activeInHierarchy);
         Assert.False(Pusher.Instance.anim.isPlaying);
@@ -47,7 +40,7 @@ public class CoinPusherTests
         player.Command("wait 1");
         Assert.Null(Object.FindObjectOfType<CoinPusherController>());
         Assert.Equal(coins + 1, GameContext.GameLogic.Coins.Value);
-        Assert.Contains("SyncNameLabel: Slots", player.Show());
+        Assert.NotNull(SceneKit.Find("WheelOfFortunePopup"));
         player.Command("tap CloseButton");
         player.Command("wait 3");
         Assert.Equal(Vector3.zero, UIBridge.Instance.transform.localPosition);

@@ -43,7 +43,7 @@ public class DoubleGameTests
     }
 
     [Fact]
-    public void AWonTurnDoublesTheWinALostOneEndsWithNothingAndGetCoinsPaysTheStakeBack()
+    public void AWonTurnDoublesTheWinALostOneEndsWithNothingAndAnOfferAndGetCoinsPaysTheStakeBack()
     {
         // The first two spins win 45 and 20.
         var player = Slot(17);
@@ -57,7 +57,6 @@ public class DoubleGameTests
         player.Command("wait 1.6");
         Assert.Contains("DoubleWinLabel: " + 2 * stake + "\n", player.Show());
         Assert.Contains("LabelMultiplier: 4x", player.Show());
-
         Assert.False(SceneKit.Get<UIButton>(game, "backButton").gameObject.activeSelf);
 
         SceneKit.Set(SceneKit.Get<GameDoubler>(game, "doubler"), "random", new Fixed(0.9));
@@ -65,6 +64,9 @@ public class DoubleGameTests
         player.Command("wait 2");
         Assert.Contains("DoubleWinLabel: 0\n", player.Show());
         player.Command("wait 3.6");
+        Assert.Contains("OfferTitle: More coins", player.Show());
+        player.Command("tap OfferClose");
+        player.Command("wait 0.2");
         Assert.False(game.gameObject.activeSelf);
         Assert.Equal(balance - stake, GameContext.GameLogic.Coins.Value);
 

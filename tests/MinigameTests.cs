@@ -5,9 +5,27 @@ using Xunit;
 
 public class MinigameTests
 {
-    private static string Flying()
+    /// <summary>Waits until as many fruit (no bonus) fly, and returns them.</summary>
+    private static Fruit[] Flying(GamePlayer player, int count = 1)
     {
-        return Object.FindObjectsOfType<Fruit>().First(f => f.gameObject.activeInHierarchy && !(f is Bonus)).name;
+        for (int i = 0; i < 40; i++)
+        {
+            var fruits = Object.FindObjectsOfType<Fruit>().Where(f => f.gameObject.activeInHierarchy && !(f is Bonus)).ToArray();
+            if (fruits.Length >= count)
+            {
+                return fruits.Take(count).ToArray();
+            }
+            player.Command("wait 0.25");
+        }
+        throw new System.Exception("no fruit");
+    }
+
+    private static void TimeOut(GamePlayer player)
+    {
+        for (int i = 0; i < 70 && SceneKit.Find("BuyButton") == null; i++)
+        {
+            player.Command("wait 1");
+        }
     }
 
     /// <summary>The slot's first spin is a bonus win (with a prize in Coins mode); only the mini-game named is on offer.</summary>
@@ -15,6 +33,7 @@ public class MinigameTests
     {
         var player = DoubleGameTests.Slot(236);
         GameContext.GameLogic.MinigamesMode = mode;
+        EngineHost.Seed(1);
         foreach (string name in new[] { "FruitCutting", "CoinPusher" }.Where(n => n != minigame))
         {
             EngineHost.RegisterPrefab(name, EngineHost.NewPrefab(name));
@@ -33,12 +52,10 @@ public class MinigameTests
         Assert.Contains("Msg: 60\n", player.Show());
         player.Command("wait 2");
         Assert.Contains("Msg: GO!", player.Show());
-        player.Command("wait 3");
         var score = ScoreManager.Instance;
         Assert.Equal(0, score.Total);
-        Assert.True(Object.FindObjectsOfType<Fruit>().Length > 0);
 
-        player.Command("swipe " + Flying());
+        player.Command("swipe " + Flying(player)[0].name);
         player.Command("wait 0.2");
         Assert.Equal(score.AmountOneFruit, score.Total);
         Assert.Contains("ScoreLabel: " + score.AmountOneFruit + "\n", player.Show());
@@ -49,10 +66,9 @@ public class MinigameTests
         player.Command("swipe Bomb");
         Assert.Equal(0, score.Total);
         Assert.DoesNotContain(Object.FindObjectsOfType<Fruit>(), f => f.gameObject.activeInHierarchy && !(f is Bonus));
-        player.Command("wait 3");
-        player.Command("swipe " + Flying());
+        player.Command("swipe " + Flying(player)[0].name);
 
-        player.Command("wait 60");
+        TimeOut(player);
         player.Command("tap NoThanksButton");
         player.Command("tap CloseSplash");
         player.Command("wait 0.6");
@@ -72,12 +88,9 @@ public class MinigameTests
     public void CombosBonusesAndBombsFollowTheRulesAndAPaidContinuePlaysOnAtAHigherMultiplier()
     {
         var player = BonusWin("FruitCutting");
-        player.Command("wait 8");
         var score = ScoreManager.Instance;
         int one = score.AmountOneFruit;
-        var fruits = Object.FindObjectsOfType<Fruit>().Where(f => f.gameObject.activeInHierarchy && !(f is Bonus)).Take(3).ToArray();
-        Assert.Equal(3, fruits.Length);
-        foreach (var fruit in fruits)
+        foreach (var fruit in Flying(player, 3))
         {
             FingerGestures.Swipe(fruit.gameObject);
         }
@@ -94,15 +107,16 @@ public class MinigameTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(2 * one + 3, score.Total);
 
+        var next = Flying(player)[0];
         pool.Spawn(Const.DOUBLER);
-        player.Command("wait 4");
+        player.Command("wait 0.1");
         player.Command("swipe Doubler");
-        player.Command("swipe " + Flying());
+        FingerGestures.Swipe(next.gameObject);
         Assert.Equal(2 * one + 3, score.Total);
         player.Command("wait 7");
         Assert.Equal(4 * one + 3, score.Total);
 
-        player.Command("wait 48");
+        TimeOut(player);
         player.Command("tap BuyButton");
         player.Command("wait 0.1");
         Assert.NotNull(SceneKit.Find("NotEnough"));
@@ -114,7 +128,7 @@ public class MinigameTests
         Assert.Contains("Multiplier: x2", player.Show());
         Assert.Contains("Seconds: 60", player.Show());
         player.Command("wait 2");
-        player.Command("swipe " + Flying());
+        player.Command("swipe " + Flying(player)[0].name);
         Assert.Equal(6 * one + 3, score.Total);
     }
 }
