@@ -12,7 +12,8 @@ public static class StartScenes
     {
         EngineHost.RegisterScene("Start", BuildStart);
         EngineHost.RegisterScene("Loading", BuildLoading);
-        EngineHost.RegisterScene("Lobby", BuildLobby);
+        EngineHost.RegisterScene("Lobby", () => BuildLobby(0));
+        EngineHost.RegisterScene("Lobby2", () => BuildLobby(1));
     }
 
     public static GameObject MainCamera(Transform parent)
@@ -98,19 +99,21 @@ public static class StartScenes
     }
 
     /// <summary>
-    /// The lobby: a play button for each game of the flow (enabled once unlocked), and buttons to the next and previous
-    /// lobby.
+    /// A lobby: a play button for each of its games (enabled once unlocked), and buttons to the next
+    /// and previous lobby.
     /// </summary>
-    private static void BuildLobby()
+    private static void BuildLobby(int index)
     {
         GameObject root = SceneKit.Node("Lobby", null);
         MainCamera(root.transform);
-        foreach (Slots.GameFlow.Game game in GameContext.GameFlow.Games)
+        List<Slots.GameFlow.Game> games = GameContext.GameFlow.Games;
+        // A lobby holds six games, as ScenesManager counts them.
+        for (int i = index * 6; i < games.Count && i < index * 6 + 6; i++)
         {
-            Slots.GameFlow.Game target = game;
+            Slots.GameFlow.Game game = games[i];
             var play = SceneKit.Child<UIButton>("Play" + game.Scene.Name, root.transform);
             play.isEnabled = game.UnlockLevel <= GameContext.GameLogic.CurrentLevel;
-            EventDelegate.Set(play.onClick, () => ScenesManager.Instance.LoadGame(target));
+            EventDelegate.Set(play.onClick, () => ScenesManager.Instance.LoadGame(game));
         }
         var next = SceneKit.Child<UIButton>("NextLobby", root.transform);
         EventDelegate.Set(next.onClick, () => ScenesManager.Instance.TryToLoadNextLobby());

@@ -64,6 +64,12 @@ public class AppTests
         player.Command("wait 2");
         Assert.Equal("Lobby", Application.loadedLevelName);
         Assert.False(connection.gameObject.activeSelf);
+        player.Command("tap NextLobby");
+        player.Command("wait 2");
+        Assert.Equal("Lobby2", Application.loadedLevelName);
+        player.Command("tap PreviousLobby");
+        player.Command("wait 2");
+        Assert.Equal("Lobby", Application.loadedLevelName);
 
         player.Command("key Escape");
         player.Command("wait 0.5");
