@@ -25,6 +25,7 @@ public class GamePlayer
         StartScenes.Register();
         Minigames.Register();
         SlotScene.Register();
+        AdTestScene.Register();
         // The offer views ship as a bundle folder (src/Resources/Bundles/offers), read through a file URL.
         Configuration.Instance.assetBundlesServer = new Uri(Path.Combine(EngineHost.ResourcesRoot, "Bundles") + "/").AbsoluteUri;
         Application.LoadLevel("Start");
@@ -100,6 +101,11 @@ public class GamePlayer
                 {
                     CoinManager.Instance.Drop(Vector3.up);
                 }
+                Frame();
+                break;
+            case "scene":
+                Application.LoadLevel(argument);
+                Frame();
                 Frame();
                 break;
             case "show":

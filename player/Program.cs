@@ -17,7 +17,6 @@ public static class Program
             else if (args[i] == "--slot-mode") { com.unitybridge.android.Bridge.SlotMode = true; }
             else if (args[i] == "--debug-panel") { Configuration.Instance.debugPanel = true; }
             else if (args[i] == "--config-server" && i + 1 < args.Length) { new ConfigServer(args[++i], 8765); }
-            else if (args[i] == "--adverts") { AppLovin.InterstitialAvailable = AppLovin.RewardedAvailable = TapjoyUnity.TJPlacement.ContentAvailable = true; }
         }
         // The promoted game the native side offers (its icon falls back to the default texture).
         com.unitybridge.android.Bridge.SyncInfo = "{\"id\":\"promo\",\"name\":\"Lucky Reels\"}";

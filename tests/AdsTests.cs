@@ -146,4 +146,18 @@ public class AdsTests
             Assert.True(Shown("promo", 1, 1));
         }
     }
+
+    [Fact]
+    public void TheProviderTestScreenReportsWhatItsButtonsAsk()
+    {
+        var player = TestGame.Start(TestGame.NewDataFolder(), setup: () => AppLovin.InterstitialAvailable = true);
+        player.Command("scene AdTestApplovin");
+        player.Command("tap CanShowInterstitialButton");
+        Assert.Contains("StateLabel: Applovin: CanShowInterstitial True", player.Show());
+        player.Command("tap CanShowRewardedVideoButton");
+        Assert.Contains("StateLabel: Applovin: CanShowRewardedVideo False", player.Show());
+        player.Command("tap ShowInterstitialButton");
+        player.Command("tap CanShowInterstitialButton");
+        Assert.Contains("StateLabel: Applovin: CanShowInterstitial True", player.Show());
+    }
 }

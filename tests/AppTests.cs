@@ -167,6 +167,11 @@ public class AppTests
         player.Command("tap AddCoinsButton");
         Assert.Equal(coins + 10000, GameContext.GameLogic.Coins.Value);
 
+        player.Command("tap NextLevelButton");
+        int level = GameContext.GameLogic.Diamonds.CurrentLevel;
+        Assert.True(level >= 200, "level " + level);
+        Assert.Equal(level.ToString(), SceneKit.Get<UILabel>(Object.FindObjectOfType<DiamondsController>(), "levelLabel").text);
+
         for (int i = 1; i <= 21; i++)
         {
             DebugPanel.Print("message " + i, DebugPanelGroup.Offers);

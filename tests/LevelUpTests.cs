@@ -64,8 +64,8 @@ public class LevelUpTests
         var player = Slot.Play(GameLogicList.glMythicMaiden, Diamonds);
         RatePopup.MissionComplete = false;
         var logic = GameContext.GameLogic;
-        // Level 5 (70 experience) comes with the scene's first spin.
-        while (logic.getExp() < 70 - 16)
+        // Level 5 (55 experience) comes with the scene's first spin.
+        while (logic.getExp() < 55 - 16)
         {
             logic.Spin();
         }

@@ -57,7 +57,9 @@ namespace GameLogic
             // crystalExp per bet level, crystalExp stepping up at each of crystalLevels; levelCoins;
             // giftSeconds and giftCoins; big, extraBig and ultraBig wins as bet multiples; freeSpins
             // by scatter count; bonusCount and advertiseCoins (a bet multiple); the doubler chance;
-            // the special symbol ids. "exp": the experience span of each level from level 0.
+            // the special symbol ids. "exp": the experience span of each level from level 0 (levels
+            // past the table keep the last span); the shipped spans are small enough for
+            // DebugPanel's 1000-spin run to reach level 200.
             settings = (JObject)ReadConfig(io, "game");
             exp = new ExpTable(ReadConfig(io, "exp").ToObject<long[]>());
             bets = settings["bets"].ToObject<long[]>();

@@ -1,0 +1,25 @@
+using System;
+using Offers;
+using UnityEngine;
+
+/// <summary>The ad test screens: a scene per provider ("AdTestApplovin", "AdTestChartBoost", "AdTestVungle", "AdTestTapJoy") holding its AdProviderView.</summary>
+public static class AdTestScene
+{
+    public static void Register()
+    {
+        foreach (AdProviderView.ProviderType type in Enum.GetValues(typeof(AdProviderView.ProviderType)))
+        {
+            EngineHost.RegisterScene("AdTest" + type, () => Build(type));
+        }
+    }
+
+    private static void Build(AdProviderView.ProviderType type)
+    {
+        GameObject root = SceneKit.Node("AdTest", null);
+        StartScenes.MainCamera(root.transform);
+        var view = SceneKit.Node("AdProviderView", root.transform).AddComponent<AdProviderView>();
+        SceneKit.Set(view, "type", type);
+        SceneKit.Wire(view, 0);
+        root.SetActive(true);
+    }
+}
