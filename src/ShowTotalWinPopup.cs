@@ -216,15 +216,14 @@ public class ShowTotalWinPopup : GameStateFsmAction
 }
 
 /// <summary>
-/// Shows the rate popup and completes once it is no longer showing. It runs on the persistent
-/// PopupsManager, so the wait goes on while the popup itself is hidden.
+/// Shows the rate popup and completes once it is no longer showing.
 /// </summary>
 public class ShowRatePopupAction : CoroutineAction
 {
     private RatePopup popup;
 
     public ShowRatePopupAction(RatePopup popup)
-        : base(PopupsManager.Instance, ShowPopup(popup))
+        : base(popup, ShowPopup(popup))
     {
     }
 

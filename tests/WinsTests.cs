@@ -72,6 +72,7 @@ public class WinsTests
         Slot.Enter("Angler");
 
         Slot.Spin(player, "ShowAngler");
+        Assert.False(Object.FindObjectOfType<SpinButtonController>().IsButtonEnable);
         Slot.RunUntil("Idle");
         var wild = Object.FindObjectsOfType<AnimationAnglerEffect>().Single(e => !e.FreeToUse);
         Slot.Spin(player);
