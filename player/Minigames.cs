@@ -20,23 +20,13 @@ public static class Minigames
     {
         GameObject go = SceneKit.Node("DoubleGame", parent);
         go.SetActive(false);
-        go.AddComponent<Animation>().clips = Clips("Intro", 1f, "Win", 1.5f, "Lost", 2f);
+        SceneKit.Clips(go, "Intro", 1f, "Win", 1.5f, "Lost", 2f);
         // Named apart from the slot panel's labels, which stay up (off-screen) meanwhile.
         var game = go.AddComponent<DoubleGameController>();
         SceneKit.Set(game, "winLabel", SceneKit.Child<UILabel>("DoubleWinLabel", go.transform));
         SceneKit.Set(game, "betLabel", SceneKit.Child<UILabel>("DoubleBetLabel", go.transform));
         SceneKit.Wire(game, 0);
         return game;
-    }
-
-    private static AnimationClip[] Clips(params object[] nameLength)
-    {
-        var clips = new AnimationClip[nameLength.Length / 2];
-        for (int i = 0; i < clips.Length; i++)
-        {
-            clips[i] = new AnimationClip { name = (string)nameLength[2 * i], length = (float)nameLength[2 * i + 1] };
-        }
-        return clips;
     }
 
     /// <summary>A button handler wired in the editor: the copy of a prefab calls its own copy of the target.</summary>
@@ -199,8 +189,7 @@ public static class Minigames
         SceneKit.Node("ActiveZone", t).AddComponent<ActiveZone>();
         GameObject pusher = SceneKit.Node("Pusher", t);
         // The pusher's clip loops for as long as the game runs.
-        var push = pusher.AddComponent<Animation>();
-        push.clips = Clips("Push", 1e6f);
+        var push = SceneKit.Clips(pusher, "Push", 1e6f);
         push.Play();
         pusher.AddComponent<Pusher>().anim = push;
         SceneKit.Child<PusherTopSurface>("PusherTop", t);
@@ -209,7 +198,7 @@ public static class Minigames
         SceneKit.Child<UICoin3D>("UICoin3D", t).tweenRotation.style = UITweener.Style.Loop;
 
         GameObject over = SceneKit.Node("GameOver", t);
-        over.AddComponent<Animation>().clips = Clips("Show", 0.5f, "Hide", 0.5f);
+        SceneKit.Clips(over, "Show", 0.5f, "Hide", 0.5f);
         var dialog = over.AddComponent<PopupWithButton>();
         SceneKit.Set(dialog, "animator", over.GetComponent<Animation>());
         SceneKit.Set(dialog, "showAnimationClipName", "Show");
@@ -226,7 +215,7 @@ public static class Minigames
         Hook(root, "Cancel", more.transform, moreCoins, "OnClickCancel");
         GameObject notEnough = SceneKit.Node("NotEnoughCoinPopup", t);
         notEnough.SetActive(false);
-        notEnough.AddComponent<Animation>().clips = Clips("NotEnoughCoinsPopup-Show", 0.5f, ConstCoinPusher.ANIM_NECP_HIDE, 0.5f);
+        SceneKit.Clips(notEnough, "NotEnoughCoinsPopup-Show", 0.5f, ConstCoinPusher.ANIM_NECP_HIDE, 0.5f);
         var popup = notEnough.AddComponent<NotEnoughCoinPopup>();
         popup.BuyCoinsPopup = more;
         popup.PopupWindow = dialog;

@@ -55,6 +55,18 @@ public static class SceneKit
         return go;
     }
 
+    /// <summary>An Animation on the object with clips given as name, length, name, length ...</summary>
+    public static Animation Clips(GameObject go, params object[] nameLength)
+    {
+        var animation = go.AddComponent<Animation>();
+        animation.clips = new AnimationClip[nameLength.Length / 2];
+        for (int i = 0; i < animation.clips.Length; i++)
+        {
+            animation.clips[i] = new AnimationClip { name = (string)nameLength[2 * i], length = (float)nameLength[2 * i + 1] };
+        }
+        return animation;
+    }
+
     public static void Set(object target, string field, object value)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)

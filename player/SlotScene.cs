@@ -116,7 +116,7 @@ public static class SlotScene
     {
         var effects = SceneKit.Node("EffectsManager", parent).AddComponent<EffectsManager>();
         GameObject angler = SceneKit.NewPrefab("AnglerWild");
-        Animation clips = Clips(angler, "Freeze", 1f, "Idle", 1f, "Unfreeze", 0.5f);
+        Animation clips = SceneKit.Clips(angler, "Freeze", 1f, "Idle", 1f, "Unfreeze", 0.5f);
         var anglerWild = angler.AddComponent<AnimationAnglerEffect>();
         SceneKit.Set(anglerWild, "animationComponent", clips);
         SceneKit.Set(anglerWild, "freezeAnimationName", "Freeze");
@@ -124,20 +124,9 @@ public static class SlotScene
         SceneKit.Set(anglerWild, "unFreezeAnimationName", "Unfreeze");
         GameObject starburst = SceneKit.NewPrefab("StarburstWild");
         var starburstWild = starburst.AddComponent<StarburstEffect>();
-        SceneKit.Set(starburstWild, "animationComponent", Clips(starburst, "Show", 2.5f, "Hide", 0.5f));
+        SceneKit.Set(starburstWild, "animationComponent", SceneKit.Clips(starburst, "Show", 2.5f, "Hide", 0.5f));
         SceneKit.Wire(starburstWild, 0);
         SceneKit.Set(effects, "effects", new[] { angler, starburst });
-    }
-
-    private static Animation Clips(GameObject go, params object[] nameLength)
-    {
-        var animation = go.AddComponent<Animation>();
-        animation.clips = new AnimationClip[nameLength.Length / 2];
-        for (int i = 0; i < animation.clips.Length; i++)
-        {
-            animation.clips[i] = new AnimationClip { name = (string)nameLength[2 * i], length = (float)nameLength[2 * i + 1] };
-        }
-        return animation;
     }
 
     /// <summary>
