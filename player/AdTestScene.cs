@@ -2,7 +2,8 @@ using System;
 using Offers;
 using UnityEngine;
 
-/// <summary>The ad test screens: a scene per provider ("AdTestApplovin", "AdTestChartBoost", "AdTestVungle", "AdTestTapJoy") holding its AdProviderView.</summary>
+/// <summary>The ad test screens: a scene per provider ("AdTestApplovin", "AdTestChartBoost", "AdTestVungle", "AdTestTapJoy") holding its AdProviderView,
+/// with the buttons of the ad types that provider supports (TapJoy the offer wall, the others interstitials and rewarded videos).</summary>
 public static class AdTestScene
 {
     public static void Register()
@@ -20,6 +21,14 @@ public static class AdTestScene
         var view = SceneKit.Node("AdProviderView", root.transform).AddComponent<AdProviderView>();
         SceneKit.Set(view, "type", type);
         SceneKit.Wire(view, 0);
+        string[] unsupported = type == AdProviderView.ProviderType.TapJoy
+            ? new[] { "canShowInterstitialButton", "canShowRewardedVideoButton", "showInterstitialButton", "showRewardedVideoButton" }
+            : new[] { "canShowOfferWallButton", "showShowOfferWallButton" };
+        foreach (string field in unsupported)
+        {
+            UnityEngine.Object.Destroy(SceneKit.Get<UIButton>(view, field).gameObject);
+            SceneKit.Set(view, field, null);
+        }
         root.SetActive(true);
     }
 }

@@ -132,7 +132,7 @@ public class GamePlayer
         Frame();
     }
 
-    /// <summary>The scene, the active labels and, in a game, its state.</summary>
+    /// <summary>The scene, the active labels and textures and, in a game, its state.</summary>
     public string Show()
     {
         var text = new StringBuilder();
@@ -147,6 +147,13 @@ public class GamePlayer
             if (!string.IsNullOrEmpty(label.text))
             {
                 text.AppendLine("  " + label.name + ": " + label.text);
+            }
+        }
+        foreach (UITexture texture in UnityEngine.Object.FindObjectsOfType<UITexture>())
+        {
+            if (texture.mainTexture != null)
+            {
+                text.AppendLine("  " + texture.name + ": texture " + texture.mainTexture.width + "x" + texture.mainTexture.height);
             }
         }
         return text.ToString();

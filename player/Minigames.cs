@@ -71,10 +71,16 @@ public static class Minigames
         return go.AddComponent<T>();
     }
 
-    private static Component Bonus<T>(GameObject go) where T : Bonus
+    /// <summary>A fruit or bonus: a body whose collider a swipe's raycast finds.</summary>
+    private static Component Cut<T>(GameObject go) where T : Fruit
     {
         go.AddComponent<Collider>();
-        var bonus = (Bonus)Body<T>(go);
+        return Body<T>(go);
+    }
+
+    private static Component Bonus<T>(GameObject go) where T : Bonus
+    {
+        var bonus = (Bonus)Cut<T>(go);
         bonus.Trail = SceneKit.Child<ParticleSystem>("Trail", go.transform);
         bonus.Trail.gameObject.AddComponent<Renderer>();
         return bonus;
@@ -146,7 +152,7 @@ public static class Minigames
 
         var fruit = new Dictionary<string, System.Func<GameObject, Component>>
         {
-            { "Red", Body<Red> }, { "Blue", Body<Blue> }, { "Yellow", Body<Yellow> },
+            { "Red", Cut<Red> }, { "Blue", Cut<Blue> }, { "Yellow", Cut<Yellow> },
             { Const.BOMB, Bonus<Bomb> }, { Const.DOUBLER, Bonus<Doubler> }, { Const.FREEZE, Bonus<Freeze> }, { Const.RAGE, Bonus<Rage> },
         };
         foreach (string piece in new[] { Const.FRUIT_BLUE_PIECE1, Const.FRUIT_BLUE_PIECE2, Const.FRUIT_RED_PIECE1, Const.FRUIT_RED_PIECE2, Const.FRUIT_GREEN_PIECE1, Const.FRUIT_GREEN_PIECE2, Const.DOUBLER_PIECE1, Const.DOUBLER_PIECE2, Const.FREEZE_PIECE1, Const.FREEZE_PIECE2, Const.RAGE_PIECE1, Const.RAGE_PIECE2 })
@@ -194,7 +200,8 @@ public static class Minigames
         pusher.AddComponent<Pusher>().anim = push;
         SceneKit.Child<PusherTopSurface>("PusherTop", t);
         var checker = SceneKit.Child<NoCoinChecker>("NoCoinChecker", t);
-        SceneKit.Child<Pointer>("Pointer", t);
+        // The hint's text blinks with the pointer.
+        SceneKit.Get<Animation>(SceneKit.Child<Pointer>("Pointer", t), "font").gameObject.AddComponent<UILabel>().text = "Drop a coin";
         SceneKit.Child<UICoin3D>("UICoin3D", t).tweenRotation.style = UITweener.Style.Loop;
 
         GameObject over = SceneKit.Node("GameOver", t);
@@ -206,6 +213,7 @@ public static class Minigames
         SceneKit.Wire(dialog, 0);
         GameObject view = SceneKit.Get<GameObject>(dialog, "view");
         view.SetActive(false);
+        SceneKit.Get<ResizebleOdometer>(dialog, "odometer").transform.SetParent(view.transform, false);
         Hook(root, "GameOverOk", view.transform, dialog, "ButtonClick");
 
         GameObject more = SceneKit.Node("MoreCoinsPopup", t);

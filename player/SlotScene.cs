@@ -44,6 +44,8 @@ public static class SlotScene
             slots.columns[i] = column;
         }
         SceneKit.Wire(slots, 0);
+        // The free-spin background shows only once free spins fade it in.
+        SceneKit.Get<UISprite>(SceneKit.Get<Background>(slots, "background"), "freeSpinBackground").enabled = false;
         WinVisualiser win = Visualiser(game, slots, panel);
         Effects(game);
 
@@ -57,14 +59,33 @@ public static class SlotScene
         SceneKit.Wire(bridge, 0);
 
         var minigames = SceneKit.Child<MinigamesManager>("MinigamesManager", root.transform);
-        SceneKit.Get<Component>(minigames, "notificationPopup").gameObject.SetActive(false);
-        SceneKit.Get<Component>(minigames, "wheelOfFortunePopup").gameObject.SetActive(false);
+        foreach (string field in new[] { "notificationPopup", "wheelOfFortunePopup" })
+        {
+            var popup = SceneKit.Get<BonusGamePopup>(minigames, field);
+            popup.gameObject.SetActive(false);
+            // Each view holds its parts: the promoted game's advert its name, icon, close and install;
+            // the bonus notice, which turns to the advert, its coins and OK.
+            Parts(popup, "tryNewSlot", "syncNameLabel", "syncTexture", "closeButton", "installButton");
+            if (popup is NotificationPopup)
+            {
+                Parts(popup, "youGotBonus", "additionalCoins", "coinsOdometer", "okButton");
+            }
+        }
         if (Configuration.Instance.debugPanel)
         {
             SceneKit.Child<DebugPanel>("DebugPanel", root.transform);
         }
         Flow(SceneKit.Node("GameFlow", root.transform).AddComponent<PlayMakerFSM>().Fsm, mechanic, slots, win);
         root.SetActive(true);
+    }
+
+    private static void Parts(object owner, string view, params string[] parts)
+    {
+        Transform parent = SceneKit.Get<Component>(owner, view).transform;
+        foreach (string part in parts)
+        {
+            SceneKit.Get<Component>(owner, part).transform.SetParent(parent, false);
+        }
     }
 
     /// <summary>The card prefabs keyed by the logic's symbol ids: 9 is the scatter, 10 the diamond.</summary>
@@ -159,6 +180,12 @@ public static class SlotScene
             GameObject node = view.animation.gameObject;
             node.name = char.ToUpperInvariant(f.Name[0]) + f.Name.Substring(1);
             node.SetActive(false);
+            // The new-game and secret-level views hold their own buttons, and no OK.
+            if (view is LevelPopup.NewGameUnlocked || view is LevelPopup.NewGameUnlockedHybrid || view is LevelPopup.SecretLevel)
+            {
+                UnityEngine.Object.DestroyImmediate(view.okButton.gameObject);
+                view.okButton = null;
+            }
             foreach (FieldInfo part in view.GetType().GetFields())
             {
                 var component = part.GetValue(view) as Component;

@@ -19,6 +19,7 @@ public class CoinManager : Singleton<CoinManager>
 			return;
 
 		Limit--;
+		Pointer.Instance.ResetTimer();
 		GameObject coin = Instantiate(CoinPrefab);
 		coin.SetActive(true);
 		coin.transform.position = position;

@@ -58,7 +58,7 @@ public class GameFlowData
         }
         foreach (var data in Minigames ?? new MinigameData[0])
         {
-            flow.Minigames.Add(new Minigame { Name = data.Name, Scene = scenes[data.Scene] });
+            flow.Minigames.Add(new Minigame { Scene = scenes[data.Scene] });
         }
         return flow;
     }
@@ -107,9 +107,6 @@ public class GameFlowData
 
     public class MinigameData
     {
-        [XmlAttribute("name")]
-        public string Name { get; set; }
-
         [XmlAttribute("scene")]
         public string Scene { get; set; }
     }

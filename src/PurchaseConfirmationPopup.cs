@@ -1,9 +1,8 @@
-using System;
 using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Confirms a purchase with the coins it brought; OK closes it and then calls the optional callback.
+/// Confirms a purchase with the coins it brought; OK closes it.
 /// </summary>
 public class PurchaseConfirmationPopup : AnimatedPopup
 {
@@ -13,33 +12,15 @@ public class PurchaseConfirmationPopup : AnimatedPopup
 	[SerializeField]
 	protected UIButton okButton;
 
-	private Action closed;
-
 	protected override void Start()
 	{
 		base.Start();
 		EventDelegate.Set(okButton.onClick, Hide);
 	}
 
-	protected void Awake()
+	public void Show(long coins)
 	{
-		Hided += OnHided;
-	}
-
-	public void Show(long coins, Action closed)
-	{
-		this.closed = closed;
 		coinsLabel.text = coins.ToString(CultureInfo.InvariantCulture);
 		Show();
-	}
-
-	private void OnHided()
-	{
-		var handler = closed;
-		closed = null;
-		if (handler != null)
-		{
-			handler();
-		}
 	}
 }

@@ -1,163 +1,130 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using Newtonsoft.Json.Linq;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Ad offers served in a tag config of the tests' own: on resume (Unpause) an interstitial, else a
-/// rewarded video, else TapJoy's offer wall (or the promoted game's advert); views come in a bundle
-/// zip from the same loopback server.
-/// </summary>
+/// <summary>The shipped ad offers (TagConfig.json, views in Bundles/offers) over the ad networks' stand-ins, which fill as on a device.</summary>
 public class AdsTests
 {
-    private static (string, string) View(string name, params string[] parts) => (name + ".json",
-        new JObject { ["prefab"] = new JObject { ["name"] = name, ["children"] = new JArray(parts.Select(p => p.Split(':')).Select(p => new JObject { ["name"] = p[0],
-            ["components"] = new JArray(new JObject { ["type"] = p[1] }, new JObject { ["type"] = "Offers.UIElement", ["fields"] = new JObject { ["id"] = p[0] } }) })) } }.ToString());
+    const string NoWin = "{\"reels\":[[0],[1],[2],[0],[1]],\"lines\":[[1,1,1,1,1]],\"pays\":{}}";
 
-    private static GamePlayer Start(ServedConfig served, Action setup, string steps = "['ad','inter'],['ad','video'],['ad','wall']")
+    /// <summary>How many times the offers database recorded the offer shown with that conversion.</summary>
+    private static long Shown(string offer, int converted)
     {
-        Directory.CreateDirectory(Path.Combine(served.Folder, "bundles"));
-        File.WriteAllBytes(Path.Combine(served.Folder, "bundles", "ads.zip"), ServedConfig.Zip(View("VideoOffer", "VideoWatch:UIButton", "VideoLabel:UILabel"),
-            View("WallConfirm", "WallOk:UIButton", "WallReward:UILabel"), View("PromoOffer", "PromoInstall:UIButton", "PromoIcon:UITexture")));
-        string bundle = "'prefabData':{'aseetBundleUrl':'" + Configuration.Instance.configServer.Replace("/config/", "/bundles/ads.zip") + "','aseetBundleVersion':1,'prefabName':";
-        served.Tags(2, tags =>
+        using (var db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = Path.Combine(Application.persistentDataPath, "data6.db"), Pooling = false }.ToString()))
         {
-            tags["lc_Unpause"] = JObject.Parse("{'scenarios':{'ads':[" + steps + "]},'offersCategories':{'ad':{'inter':[['inter']],'video':[['video']],'wall':[['wall']],'promo':[['promo']]}}}");
-            tags["itm_inter"] = JObject.Parse("{'category':'ad','ad_data':{'adType':'Interstitial','adProviders':['Vungle','AppLovin']},'ui_data':{'actionsData':[{'name':'Interstitial'}]}}");
-            tags["itm_video"] = JObject.Parse("{'category':'ad','ad_data':{'adType':'RewardedVideo','adProviders':['AppLovin']},'ui_data':{" + bundle
-                + "'VideoOffer'},'actionsData':[{'name':'RewardedVideo','context':{'ButtonId':'VideoWatch','LabelId':'VideoLabel','LabelText':'Watch for {0} coins','Reward':500}}]}}");
-            tags["itm_wall"] = JObject.Parse("{'category':'ad','ad_data':{'adType':'OfferWall','adProviders':['TapJoy']},'ui_data':{'actionsData':[{'name':'OfferWall'}],'confirmPopup':{" + bundle
-                + "'WallConfirm'},'actionsData':[{'name':'Confirm','context':{'ButtonId':'WallOk','LabelId':'WallReward'}}]}}}");
-            tags["itm_promo"] = JObject.Parse("{'category':'ad','ui_data':{" + bundle + "'PromoOffer'},'actionsData':[{'name':'Ad','context':{'ButtonId':'PromoInstall','TextureId':'PromoIcon'}}]}}");
-            tags["lc_BigWin"] = JObject.Parse("{'scenarios':{'ads':[['ad']]},'offersCategories':{'ad':{'double':[['double']]}}}");
-            tags["itm_double"] = JObject.Parse("{'category':'ad','ad_data':{'adType':'RewardedVideo','adProviders':['AppLovin']},'ui_data':{" + bundle
-                + "'VideoOffer'},'actionsData':[{'name':'RewardedVideo','context':{'ButtonId':'VideoWatch','LabelId':'VideoLabel','LabelText':'Watch for {0} coins','Multiplier':2.5}}]}}");
-            tags["od_oplconfig"] = new JArray("wall");
-        });
-        return TestGame.Start(TestGame.NewDataFolder(), setup: setup);
+            db.Open();
+            var count = db.CreateCommand();
+            count.CommandText = "SELECT COUNT(*) FROM Offers WHERE config_id = $offer AND converted = $converted";
+            count.Parameters.AddWithValue("$offer", offer);
+            count.Parameters.AddWithValue("$converted", converted);
+            return (long)count.ExecuteScalar();
+        }
     }
 
-    private static void Resume(GamePlayer player)
+    [Fact]
+    public void TheTenthSpinShowsAnInterstitialOfTheChainThatClosesWithTheSoundBack()
     {
-        player.Command("pause");
-        player.Command("resume");
+        var player = Slot.Play(GameLogic.GameLogicList.glMythicMaiden, NoWin);
+        Slot.Enter("MythicMaiden");
+        Assert.Equal(new[] { "AppLovin", "Chartboost", "Vungle", "TapJoy" }, SceneKit.Get<Dictionary<string, Offers.IAdProvider>>(Offers.OffersManager.Instance, "adProviders").Keys);
+        for (int i = 0; i < 9; i++)
+        {
+            Slot.Spin(player);
+        }
+        Assert.Equal(0, Shown("interstitial", 0));
+
+        player.Command("tap SpinButton");
+        Slot.RunUntil(() => !AudioManager.Instance.Sound);
+        Slot.RunUntil(() => AudioManager.Instance.Sound);
         player.Command("wait 0.5");
-    }
+        Assert.Equal(1, Shown("interstitial", 0));
+        Assert.Equal(1, Time.timeScale);
 
-    /// <summary>The first resume skips an offer whose bundle is not loaded yet and starts its download.</summary>
-    private static void ResumeOnceTheBundleIsIn(GamePlayer player)
-    {
-        Resume(player);
-        ServedConfig.Until(player, () => !ResourcesManager.Instance.assetsBundlesManager.IsNeedToPreloadAssetBundle(Configuration.Instance.configServer.Replace("/config/", "/bundles/ads.zip")));
-        Resume(player);
+        // The next one waits out MinInterstitialIntervalMinutes (read as seconds); a click converts it; none reaches a buyer.
+        AppLovin.ClickOnShow = true;
+        foreach (int wait in new[] { 0, 61, 61 })
+        {
+            if (Shown("interstitial", 1) == 1)
+            {
+                IOSInAppPurchaseManager.PayNext = true;
+                PaymentManager.Instance.Purchase(PaymentManager.Instance.DozerCoins1, PurchaseSource.Dozer);
+            }
+            player.Command("wait " + wait);
+            Offers.OffersManager.Instance.EnterToOfferLocation(ScenarioLocation.EverySpin);
+            player.Command("wait 0.5");
+            Assert.Equal(wait > 0 ? 1 : 0, Shown("interstitial", 1));
+        }
+        Assert.Equal(1, PaymentManager.Instance.PurchaseCount);
     }
-
-    private static bool Shown(string offer, int times, int converted) =>
-        new Database().CheckOfferCondition("SELECT 1 WHERE (SELECT COUNT(*) FROM Offers WHERE config_id = '" + offer + "' AND user_action = " + converted + " AND converted = " + converted + ") = " + times);
 
     [Fact]
-    public void AnInterstitialShowsWithSoundPausedCountsAClickAndWaitsOutTheInterval()
+    public void AWatchedVideoAfterALostDoubleGameAddsTheStakeTimesTheMultiplier()
     {
-        using (var served = new ServedConfig())
+        var player = DoubleGameTests.Slot(17);
+        long stake = DoubleGameTests.Win(player);
+        long balance = GameContext.GameLogic.Coins.Value;
+        DoubleGameTests.Double(player, 0.9);
+        player.Command("tap HeadsButton");
+        player.Command("wait 5.6");
+        Assert.Contains("OfferCoins: Watch a video for " + (2 * stake).ToString("0,0") + " coins", player.Show());
+
+        player.Command("tap OfferWatch");
+        player.Command("wait 0.5");
+        Assert.Equal(balance - stake + 2 * stake, GameContext.GameLogic.Coins.Value);
+        Assert.Equal(1, Shown("video", 1));
+        Assert.DoesNotContain("OfferTitle", player.Show());
+    }
+
+    [Fact]
+    public void TapJoysStartBalanceIsConfirmedAndOutOfCoinsTheOfferWallAddsWhatTapJoyReports()
+    {
+        var player = TestGame.Start(TestGame.NewDataFolder(), setup: () => TapjoyUnity.Tapjoy.Balance = 300);
+        Slot.RunUntil(() => player.Show().Contains("OfferReward: 300"));
+        player.Command("tap OfferOk");
+        Slot.Enter("MythicMaiden");
+
+        var logic = GameContext.GameLogic;
+        logic.addCoins(5 - logic.Coins.Value);
+        logic.ResetFee();
+        TapjoyUnity.Tapjoy.Balance = 120;
+        player.Command("tap SpinButton");
+        player.Command("wait 0.5");
+        Assert.Equal(125, logic.Coins.Value);
+        Assert.Contains("OfferReward: 120", player.Show());
+        Assert.Equal(1, Shown("wall", 1));
+    }
+
+    [Fact]
+    public void ThePromotedGamesOfferOnQuittingShowsItsIconAndInstallLaunchesIt()
+    {
+        var player = TestGame.Start(TestGame.NewDataFolder());
+        Slot.RunUntil(() => SlibBridge.Instance.IsSyncDataReady());
+        player.Command("key Escape");
+        player.Command("wait 0.5");
+        Assert.Same(SlibBridge.Instance.LastSyncInfo.texture, SceneKit.Find("OfferIcon").GetComponent<UITexture>().mainTexture);
+
+        player.Command("tap OfferInstall");
+        player.Command("wait 0.5");
+        Assert.Equal(1, com.unitybridge.android.Bridge.SyncLaunches);
+        Assert.Equal(1, Shown("promo", 1));
+        Assert.True(PopupsManager.Instance.exitConfirmationPopup.IsShowing);
+    }
+
+    [Fact]
+    public void EveryButtonOfTheProviderTestScreensAnswers()
+    {
+        var player = TestGame.Start(TestGame.NewDataFolder());
+        foreach (var provider in new[] { "Applovin", "ChartBoost", "Vungle", "TapJoy" })
         {
-            var player = Start(served, () => { AppLovin.InterstitialAvailable = true; AppLovin.ClickOnShow = true; });
+            player.Command("scene AdTest" + provider);
             player.Command("wait 1");
-            Assert.True(AudioManager.Instance.Sound);
-
-            UnityEngine.EngineHost.Pause();
-            UnityEngine.EngineHost.Resume();
-            Assert.False(AudioManager.Instance.Sound);
-            player.Command("wait 0.5");
-            Assert.True(AudioManager.Instance.Sound);
-            Assert.True(Shown("inter", 1, 1));
-            Assert.Equal(1, UnityEngine.Time.timeScale);
-
-            Resume(player);
-            Assert.True(Shown("inter", 1, 1));
-            player.Command("wait 61");
-            Resume(player);
-            Assert.True(Shown("inter", 2, 1));
-
-            IOSInAppPurchaseManager.PayNext = true;
-            PaymentManager.Instance.Purchase(PaymentManager.Instance.DozerCoins1, PurchaseSource.Dozer);
-            player.Command("wait 61");
-            Assert.Equal(1, PaymentManager.Instance.PurchaseCount);
-            Resume(player);
-            Assert.True(Shown("inter", 2, 1));
+            foreach (UIButton button in Object.FindObjectsOfType<UIButton>())
+            {
+                player.Command("tap " + button.name);
+                Assert.Matches("(?i)StateLabel: \\w*" + provider + ": .*" + (button.name.StartsWith("CanShow") ? "True" : ""), player.Show());
+            }
         }
-    }
-
-    [Fact]
-    public void ARewardedVideoAddsItsRewardOrTheCoinsContextTimesItsMultiplierWhenItCloses()
-    {
-        using (var served = new ServedConfig())
-        {
-            var player = Start(served, () => AppLovin.RewardedAvailable = true);
-            long coins = GameContext.GameLogic.Coins.Value;
-            ResumeOnceTheBundleIsIn(player);
-            Assert.Contains("VideoLabel: Watch for 500 coins", player.Show());
-            player.Command("tap VideoWatch");
-            player.Command("wait 0.5");
-            Assert.Equal(coins + 500, GameContext.GameLogic.Coins.Value);
-            Assert.True(Shown("video", 1, 1));
-            Assert.Equal(1, UnityEngine.Time.timeScale);
-
-            Offers.OffersManager.Instance.EnterToOfferLocation(ScenarioLocation.BigWin, 1000);
-            ServedConfig.Until(player, () => player.Show().Contains("VideoLabel: Watch for 2,500 coins"));
-            player.Command("tap VideoWatch");
-            player.Command("wait 0.5");
-            Assert.Equal(coins + 3000, GameContext.GameLogic.Coins.Value);
-        }
-    }
-
-    [Fact]
-    public void TapJoysStartBalanceShowsInTheWallConfirmAndTheWallAddsWhatTapJoyReports()
-    {
-        using (var served = new ServedConfig())
-        {
-            var player = Start(served, () => { TapjoyUnity.Tapjoy.Balance = 300; TapjoyUnity.TJPlacement.ContentAvailable = true; });
-            ServedConfig.Until(player, () => player.Show().Contains("WallReward: 300"));
-            player.Command("tap WallOk");
-            player.Command("wait 0.5");
-            long coins = GameContext.GameLogic.Coins.Value;
-
-            TapjoyUnity.Tapjoy.Balance = 120;
-            Resume(player);
-            Assert.Equal(coins + 120, GameContext.GameLogic.Coins.Value);
-            ServedConfig.Until(player, () => player.Show().Contains("WallReward: 120"));
-            Assert.True(Shown("wall", 1, 1));
-        }
-    }
-
-    [Fact]
-    public void ThePromotedGamesOfferShowsItsNativeIconAndInstallLaunchesIt()
-    {
-        using (var served = new ServedConfig())
-        {
-            var player = Start(served, () => com.unitybridge.android.Bridge.SyncInfo = "{'name':'Promo Slots'}", "['ad','promo']");
-            ServedConfig.Until(player, () => SlibBridge.Instance.IsSyncDataReady());
-            ResumeOnceTheBundleIsIn(player);
-            Assert.Same(SlibBridge.Instance.LastSyncInfo.texture, SceneKit.Find("PromoIcon").GetComponent<UITexture>().mainTexture);
-
-            player.Command("tap PromoInstall");
-            player.Command("wait 0.5");
-            Assert.Equal(1, com.unitybridge.android.Bridge.SyncLaunches);
-            Assert.True(Shown("promo", 1, 1));
-        }
-    }
-
-    [Fact]
-    public void TheProviderTestScreenReportsWhatItsButtonsAsk()
-    {
-        var player = TestGame.Start(TestGame.NewDataFolder(), setup: () => AppLovin.InterstitialAvailable = true);
-        player.Command("scene AdTestApplovin");
-        player.Command("tap CanShowInterstitialButton");
-        Assert.Contains("StateLabel: Applovin: CanShowInterstitial True", player.Show());
-        player.Command("tap CanShowRewardedVideoButton");
-        Assert.Contains("StateLabel: Applovin: CanShowRewardedVideo False", player.Show());
-        player.Command("tap ShowInterstitialButton");
-        player.Command("tap CanShowInterstitialButton");
-        Assert.Contains("StateLabel: Applovin: CanShowInterstitial True", player.Show());
     }
 }

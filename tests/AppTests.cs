@@ -73,6 +73,8 @@ public class AppTests
 
         player.Command("key Escape");
         player.Command("wait 0.5");
+        player.Command("tap OfferClose");
+        player.Command("wait 0.5");
         Assert.True(PopupsManager.Instance.exitConfirmationPopup.IsShowing);
         Assert.False(player.Command("tap YesButton"));
     }

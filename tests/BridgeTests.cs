@@ -81,13 +81,13 @@ public class BridgeTests
     public void TheBonusPopupsInstallLaunchesThePromotedGameAndCloseHidesEachWithItsEvent()
     {
         var player = TestGame.Start(TestGame.NewDataFolder());
-        GameObject root = SceneKit.Node("Wheel", null);
-        var popup = SceneKit.Add<WheelOfFortuneBonusGamePopup>(root);
-        root.SetActive(true);
-        player.Frame();
+        Slot.Enter("MythicMaiden");
+        var popup = SceneKit.Get<WheelOfFortuneBonusGamePopup>(UnityEngine.Object.FindObjectOfType<MinigamesManager>(), "wheelOfFortunePopup");
+        GameObject root = popup.gameObject;
         int spin = GameContext.GameLogic.Turn;
 
         popup.Show();
+        player.Frame();
         player.Command("tap CloseButton");
         Assert.False(root.activeSelf);
         popup.Show();

@@ -48,12 +48,15 @@ public class CoinPusherTests
     }
 
     [Fact]
-    public void ThePointerBlinksAfterTenIdleSecondsAndInAdsModeTheGameOverDialogShowsAtOnce()
+    public void ThePointerBlinksAfterTenSecondsWithoutADropAndInAdsModeTheGameOverDialogShowsAtOnce()
     {
         var player = MinigameTests.BonusWin("CoinPusher");
         var pointer = Pointer.Instance;
+        player.Command("wait 5");
+        player.Command("drop");
+        player.Command("wait 9");
         Assert.False(pointer.spriteRenderer.enabled);
-        player.Command("wait 10");
+        player.Command("wait 1");
         Assert.True(pointer.spriteRenderer.enabled);
 
         typeof(ApplicationManager).GetProperty("CurrentMode").SetValue(ApplicationManager.Instance, ApplicationManager.Mode.ads);

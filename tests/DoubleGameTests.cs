@@ -24,7 +24,7 @@ public class DoubleGameTests
         return player;
     }
 
-    private static long Win(GamePlayer player)
+    public static long Win(GamePlayer player)
     {
         player.Command("tap SpinButton");
         player.Command("wait 6");
@@ -33,7 +33,7 @@ public class DoubleGameTests
     }
 
     /// <summary>Opens the double game on the win; the coin then lands as the test says (below 0.5 wins).</summary>
-    private static DoubleGameController Double(GamePlayer player, double coin)
+    public static DoubleGameController Double(GamePlayer player, double coin)
     {
         player.Command("tap DoubleButton");
         var game = DoubleGameController.Instance;
@@ -43,7 +43,7 @@ public class DoubleGameTests
     }
 
     [Fact]
-    public void AWonTurnDoublesTheWinALostOneEndsWithNothingAndAnOfferAndGetCoinsPaysTheStakeBack()
+    public void AWonTurnDoublesTheWinALostOneEndsWithNothingAndAnOfferAndBackInTheNextGamePaysTheStakeBack()
     {
         // The first two spins win 45 and 20.
         var player = Slot(17);
@@ -64,6 +64,8 @@ public class DoubleGameTests
         player.Command("wait 2");
         Assert.Contains("DoubleWinLabel: 0\n", player.Show());
         player.Command("wait 3.6");
+        player.Command("tap OfferClose");
+        player.Command("wait 0.2");
         Assert.Contains("OfferTitle: More coins", player.Show());
         player.Command("tap OfferClose");
         player.Command("wait 0.2");
@@ -73,7 +75,7 @@ public class DoubleGameTests
         stake = Win(player);
         balance = GameContext.GameLogic.Coins.Value;
         Double(player, 0.9);
-        player.Command("tap GetCoinsButton");
+        player.Command("tap BackButton");
         Assert.False(game.gameObject.activeSelf);
         Assert.Equal(balance, GameContext.GameLogic.Coins.Value);
         Assert.Contains("CoinsLabel: " + balance + "\n", player.Show());

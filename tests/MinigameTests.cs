@@ -106,6 +106,9 @@ public class MinigameTests
         player.Command("swipe Bomb");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(2 * one + 3, score.Total);
+        // A cut bonus has no collider left for a second cut.
+        player.Command("swipe Freeze");
+        Assert.Equal(1f, Time.timeScale);
 
         var next = Flying(player)[0];
         pool.Spawn(Const.DOUBLER);

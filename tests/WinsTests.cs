@@ -22,6 +22,7 @@ public class WinsTests
         Slot.Spin(player, "ShowTotalWinPopup");
         Slot.RunUntil(() => View("bigWinSplash").activeSelf);
         Assert.False(View("fiveOfAKindSplash").activeSelf);
+        Assert.Contains(GameContext.GameLogic.SpinResult.TotalWin, r => r.classWin == GameClassWin.cw5OfKind);
         Assert.Contains("bigWin", DarkTonic.MasterAudio.MasterAudio.PlayingSounds);
         Slot.RunUntil(() => PopupsManager.Instance.ratePopup.IsShowing);
         Assert.Equal("ShowTotalWinPopup", Slot.State);
@@ -87,7 +88,7 @@ public class WinsTests
     }
 
     [Fact]
-    public void AStarburstWildHoldsItsReelThroughAFreeRespin()
+    public void AStarburstWildHoldsItsReelThroughAFreeRespinAtTheBetThatWonIt()
     {
         var player = Slot.Play(GameLogicList.glStarburst, Wild, 0, 0);
         Slot.Enter("Starburst");
@@ -99,10 +100,12 @@ public class WinsTests
         Slot.RunUntil("Idle");
         long coins = GameContext.GameLogic.Coins.Value;
 
-        // The respin is free and adds no wild, so the held reel is let go.
+        // The respin is free, at the bet that won it, and adds no wild, so the held reel is let go.
+        player.Command("tap BetUpButton");
         Slot.Spin(player);
         player.Command("wait 1");
         Assert.Equal(coins, GameContext.GameLogic.Coins.Value);
+        Assert.Equal(10, GameContext.GameLogic.Bet.Value);
         Assert.True(reel.IsEnabled);
         Assert.True(wild.FreeToUse);
     }

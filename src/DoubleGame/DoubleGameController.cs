@@ -190,6 +190,7 @@ namespace DoubleGame
             GameObjectUtility.SetEventDelegate(this.headsButton, this.OnHeadsButtonClick);
             GameObjectUtility.SetEventDelegate(this.backButton, this.OnBackButtonClick);
             GameObjectUtility.SetEventDelegate(this.getCoinsButton, this.OnGetCoinsButtonClick);
+            this.backButton.gameObject.SetActive(true);
 			
             this.UpdateWinLabel();
             this.UpdateMultipleLabel();

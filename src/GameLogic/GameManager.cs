@@ -380,12 +380,12 @@ namespace GameLogic
 
         public bool is_allow_NextBetLevel()
         {
-            return betLevel < MaxBetLevel(getCurrentLevel());
+            return !IsFreeSpin() && betLevel < MaxBetLevel(getCurrentLevel());
         }
 
         public bool is_allow_PrevBetLevel()
         {
-            return betLevel > 0;
+            return !IsFreeSpin() && betLevel > 0;
         }
 
         public long getBetValue()

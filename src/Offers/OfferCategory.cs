@@ -8,7 +8,5 @@ namespace Offers
 		public const int MONETIZATION = 0;
 
 		public const int VIDEO_CONTENT = 1;
-
-		public const int SOCIAL = 2;
 	}
 }

@@ -163,6 +163,7 @@ namespace com.unitybridge.android
 		{
 			SyncLaunches++;
 			SyncReady = false;
+			Debug.Log("Bridge: the promoted game launches");
 		}
 
 		public static void LaunchPckg(string package)

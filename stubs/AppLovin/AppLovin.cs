@@ -1,11 +1,11 @@
-// Stand-in for the AppLovin ad SDK: static calls; results go back by UnitySendMessage to the listener object; adverts load only when the host makes them available.
+// Stand-in for the AppLovin ad SDK: static calls; results go back by UnitySendMessage to the listener object; adverts load as on a device unless the host takes them away.
 using com.unity3d.player;
 
 public static class AppLovin
 {
-	/// <summary>Host side (tests): while true, a load of that kind succeeds.</summary>
-	public static bool InterstitialAvailable;
-	public static bool RewardedAvailable;
+	/// <summary>Host side (tests): while true (the default), a load of that kind succeeds.</summary>
+	public static bool InterstitialAvailable = true;
+	public static bool RewardedAvailable = true;
 	/// <summary>Host side (tests): a shown advert reports a click before it hides.</summary>
 	public static bool ClickOnShow;
 	/// <summary>Host side: the SDK key it was given.</summary>
@@ -15,10 +15,11 @@ public static class AppLovin
 	private static bool interstitialLoaded;
 	private static bool rewardedLoaded;
 
-	/// <summary>Host side: back to the start state (no adverts, no listener).</summary>
+	/// <summary>Host side: back to the start state (adverts available, no click, no listener).</summary>
 	public static void Reset()
 	{
-		InterstitialAvailable = RewardedAvailable = ClickOnShow = false;
+		InterstitialAvailable = RewardedAvailable = true;
+		ClickOnShow = false;
 		interstitialLoaded = rewardedLoaded = false;
 		SdkKey = listener = null;
 	}

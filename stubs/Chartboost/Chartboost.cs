@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost ad SDK: static calls, events raised at the next frame; adverts load only when the host makes them available.
+// Stand-in for the Chartboost ad SDK: static calls, events raised at the next frame; adverts load as on a device unless the host takes them away.
 using System;
 using UnityEngine;
 
@@ -6,9 +6,9 @@ namespace ChartboostSDK
 {
 	public class Chartboost : MonoBehaviour
 	{
-		/// <summary>Host side (tests): while true, a cache request of that kind loads an advert.</summary>
-		public static bool InterstitialAvailable;
-		public static bool RewardedVideoAvailable;
+		/// <summary>Host side (tests): while true (the default), a cache request of that kind loads an advert.</summary>
+		public static bool InterstitialAvailable = true;
+		public static bool RewardedVideoAvailable = true;
 		/// <summary>Host side (tests): a shown advert reports a click before its close.</summary>
 		public static bool ClickOnShow;
 
@@ -26,15 +26,15 @@ namespace ChartboostSDK
 		private static bool interstitialCached;
 		private static bool rewardedCached;
 
-		/// <summary>Host side: back to the start state (no adverts, no listeners, not initialized, no app id).</summary>
+		/// <summary>Host side: back to the start state (adverts available, no click, no listeners, not initialized).</summary>
 		public static void Reset()
 		{
-			InterstitialAvailable = RewardedVideoAvailable = ClickOnShow = false;
+			InterstitialAvailable = RewardedVideoAvailable = true;
+			ClickOnShow = false;
 			initialized = interstitialCached = rewardedCached = false;
 			didInitialize = null;
 			didCacheInterstitial = didCacheRewardedVideo = didClickInterstitial = didClickRewardedVideo = didCloseInterstitial = didCloseRewardedVideo = null;
 			didFailToLoadInterstitial = didFailToLoadRewardedVideo = null;
-			CBSettings.AppId = CBSettings.AppSecret = "";
 		}
 
 		public static Chartboost Create()
@@ -138,30 +138,35 @@ namespace ChartboostSDK
 		NoAdFound
 	}
 
-	/// <summary>App ids and secrets; empty (Chartboost unsupported) unless the host sets them.</summary>
-	public static class CBSettings
+	/// <summary>The app's id and signature: the asset Configuration/ChartboostSettings in the game's resources.</summary>
+	public class CBSettings : ScriptableObject
 	{
-		public static string AppId = "";
-		public static string AppSecret = "";
+		public string appId = "";
+		public string appSignature = "";
+
+		private static CBSettings Instance
+		{
+			get { return Resources.Load<CBSettings>("Configuration/ChartboostSettings"); }
+		}
 
 		public static string getAndroidAppId()
 		{
-			return AppId;
+			return Instance.appId;
 		}
 
 		public static string getAndroidAppSecret()
 		{
-			return AppSecret;
+			return Instance.appSignature;
 		}
 
 		public static string getAmazonAppId()
 		{
-			return AppId;
+			return Instance.appId;
 		}
 
 		public static string getAmazonAppSecret()
 		{
-			return AppSecret;
+			return Instance.appSignature;
 		}
 	}
 }

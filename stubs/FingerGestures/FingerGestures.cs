@@ -17,7 +17,8 @@ public class FingerGestures
 	/// <summary>
 	/// Host side: a finger moves over target (a rightward stroke of 60 screen pixels, unless from and to
 	/// are given). Every active object in the scene gets the OnFingerMove message, with
-	/// a FingerMotionEvent whose Selection is target; the handlers filter on Selection.
+	/// a FingerMotionEvent whose Selection is target, or null when target has no enabled collider
+	/// (a raycast finds only those); the handlers filter on Selection.
 	/// </summary>
 	public static void Swipe(GameObject target)
 	{
@@ -26,7 +27,8 @@ public class FingerGestures
 
 	public static void Swipe(GameObject target, Vector2 from, Vector2 to)
 	{
-		var e = new FingerMotionEvent(new Finger { PreviousPosition = from, Position = to }, target);
+		Collider collider = target != null ? target.GetComponent<Collider>() : null;
+		var e = new FingerMotionEvent(new Finger { PreviousPosition = from, Position = to }, collider != null && collider.enabled ? target : null);
 		foreach (var gameObject in Object.FindObjectsOfType<GameObject>())
 		{
 			gameObject.SendMessage("OnFingerMove", e, SendMessageOptions.DontRequireReceiver);

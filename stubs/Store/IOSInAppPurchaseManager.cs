@@ -7,27 +7,21 @@ public class IOSInAppPurchaseManager
 {
 	/// <summary>Host side (tests): the next purchase is paid (then this resets to false).</summary>
 	public static bool PayNext;
-	/// <summary>Host side (tests): every purchase of these product ids is paid.</summary>
-	public static readonly HashSet<string> PaidProducts = new HashSet<string>();
 	/// <summary>Host side: product prices by id; other ids cost DefaultPrice.</summary>
 	public static readonly Dictionary<string, float> Prices = new Dictionary<string, float>();
 	public static float DefaultPrice = 0.99f;
 	public static string CurrencyCode = "USD";
-	/// <summary>Host side: product ids of the paid purchases, in order.</summary>
-	public static readonly List<string> Bought = new List<string>();
 
 	private static IOSInAppPurchaseManager instance = new IOSInAppPurchaseManager();
 
-	/// <summary>Host side: a fresh store (not loaded, no listeners), nothing paid, default prices, nothing bought.</summary>
+	/// <summary>Host side: a fresh store (not loaded, no listeners), nothing paid, default prices.</summary>
 	public static void Reset()
 	{
 		instance = new IOSInAppPurchaseManager();
 		PayNext = false;
-		PaidProducts.Clear();
 		Prices.Clear();
 		DefaultPrice = 0.99f;
 		CurrencyCode = "USD";
-		Bought.Clear();
 	}
 
 	public static IOSInAppPurchaseManager Instance
@@ -64,10 +58,9 @@ public class IOSInAppPurchaseManager
 
 	public void BuyProduct(string id)
 	{
-		bool paid = IsStoreLoaded && (PayNext || PaidProducts.Contains(id));
+		bool paid = IsStoreLoaded && PayNext;
 		string reason = IsStoreLoaded ? "not paid" : "store not loaded";
 		PayNext = false;
-		if (paid) Bought.Add(id);
 		NativeCallbacks.Post(delegate
 		{
 			if (paid)

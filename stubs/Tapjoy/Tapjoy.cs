@@ -24,7 +24,7 @@ namespace TapjoyUnity
 
 		public static bool IsConnected { get; private set; }
 
-		/// <summary>Host side: back to the start state (not connected, no balance, no content, no listeners, nothing recorded).</summary>
+		/// <summary>Host side: back to the start state (not connected, no balance, content available, no listeners, nothing recorded).</summary>
 		public static void Reset()
 		{
 			IsConnected = false;
@@ -99,8 +99,8 @@ namespace TapjoyUnity
 	/// <summary>A content placement (the offer wall): requested, then shown and dismissed.</summary>
 	public class TJPlacement
 	{
-		/// <summary>Host side (tests): while true, a content request succeeds.</summary>
-		public static bool ContentAvailable;
+		/// <summary>Host side (tests): while true (the default), a content request succeeds.</summary>
+		public static bool ContentAvailable = true;
 
 		public static event Action<TJPlacement, string> OnRequestFailure;
 		public static event Action<TJPlacement> OnContentShow;
@@ -113,7 +113,7 @@ namespace TapjoyUnity
 
 		internal static void Reset()
 		{
-			ContentAvailable = false;
+			ContentAvailable = true;
 			OnRequestFailure = OnVideoError = null;
 			OnContentShow = OnContentDismiss = OnVideoStart = OnVideoComplete = null;
 		}

@@ -69,18 +69,6 @@ namespace UnityEngine
 		public static void Pause() { Broadcast(ONPAUSE, true); }
 		public static void Resume() { Broadcast(ONPAUSE, false); }
 
-		public static void RunFrames(int frames)
-		{
-			for (int i = 0; i < frames; i++)
-				Frame();
-		}
-
-		public static void RunSeconds(float seconds)
-		{
-			for (float t = 0; t < seconds - 1e-4f; t += FrameDuration)
-				Frame();
-		}
-
 		/// <summary>One frame: Start, FixedUpdate steps of scaled time, Update, coroutines, LateUpdate, end-of-frame coroutines, destruction.</summary>
 		public static void Frame()
 		{

@@ -1,11 +1,8 @@
-// Stand-in for the Unity engine: QualitySettings (keeps the chosen level).
+// Stand-in for the Unity engine: QualitySettings (nothing reads the chosen level back).
 namespace UnityEngine
 {
 	public static class QualitySettings
 	{
-		static int level;
-
-		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index) { level = index; }
+		public static void SetQualityLevel(int index) { }
 	}
 }

@@ -47,7 +47,6 @@ namespace UnityEngine
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
 		public Transform root { get { var x = this; while (x.parentT != null) x = x.parentT; return x; } }
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -74,7 +73,7 @@ namespace UnityEngine
 		internal void Attach(Transform parent)
 		{
 			if (parentT != null)
-				parentT.children.Remove(this);
+				parentT.children.RemoveAll(t => (object)t == this);
 			parentT = parent;
 			if (parent != null)
 				parent.children.Add(this);

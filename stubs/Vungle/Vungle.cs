@@ -1,11 +1,11 @@
-// Stand-in for the Vungle ad SDK: static calls, events raised at the next frame; an advert plays only when the host makes one available.
+// Stand-in for the Vungle ad SDK: static calls, events raised at the next frame; an advert is available as on a device unless the host takes it away.
 using System;
 using System.Collections.Generic;
 
 public static class Vungle
 {
-	/// <summary>Host side (tests): while true an advert is available and plays when asked.</summary>
-	public static bool AdvertAvailable;
+	/// <summary>Host side (tests): while true (the default) an advert is available and plays when asked.</summary>
+	public static bool AdvertAvailable = true;
 	/// <summary>Host side (tests): a played advert reports its call to action as clicked.</summary>
 	public static bool ClickOnShow;
 
@@ -13,10 +13,11 @@ public static class Vungle
 	public static event Action<bool> adPlayableEvent;
 	public static event Action<string> onLogEvent;
 
-	/// <summary>Host side: back to the start state (no advert, no listeners).</summary>
+	/// <summary>Host side: back to the start state (an advert available, no click, no listeners).</summary>
 	public static void Reset()
 	{
-		AdvertAvailable = ClickOnShow = false;
+		AdvertAvailable = true;
+		ClickOnShow = false;
 		onAdFinishedEvent = null;
 		adPlayableEvent = null;
 		onLogEvent = null;

@@ -5,8 +5,6 @@ namespace Slots.GameFlow
     /// </summary>
     public class Minigame
     {
-        public string Name { get; set; }
-
         public Scene Scene { get; set; }
     }
 }

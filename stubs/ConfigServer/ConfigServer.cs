@@ -1,14 +1,10 @@
+// Replacement on this machine for the config server the game downloads from (Configuration.configServer): serves a folder's files over HTTP on 127.0.0.1; port 0 takes a free port.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 
-/// <summary>
-/// The config and asset-bundle servers' stand-in: serves a folder's files over HTTP on 127.0.0.1
-/// (DIR/config/... answers Configuration.configServer, DIR/bundles/... assetBundlesServer).
-/// Port 0 takes a free port.
-/// </summary>
 public sealed class ConfigServer : IDisposable
 {
     private readonly HttpListener listener = new HttpListener();
