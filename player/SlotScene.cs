@@ -284,8 +284,8 @@ public static class SlotScene
             return null;
         }
         GameLogicWrapper logic = GameContext.GameLogic;
-        return string.Format(CultureInfo.InvariantCulture, "Game: coins {0}, bet {1}, win {2}, level {3} ({4:0}%), state {5}",
-            logic.Coins.Value, logic.Bet.Value, logic.Coins.CurrentWin, logic.Diamonds.CurrentLevel, logic.Diamonds.LevelProgress * 100, fsm.ActiveStateName);
+        return string.Format(CultureInfo.InvariantCulture, "Game: coins {0}, bet {1}, win {2}, level {3} ({4:0}%), state {5}, sound {6}",
+            logic.Coins.Value, logic.Bet.Value, logic.Coins.CurrentWin, logic.Diamonds.CurrentLevel, logic.Diamonds.LevelProgress * 100, fsm.ActiveStateName, AudioManager.Instance.Sound ? "on" : "off");
     }
 
     /// <summary>

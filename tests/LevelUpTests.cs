@@ -84,4 +84,25 @@ public class LevelUpTests
         Assert.Equal("CheckNextLevel", Slot.State);
         Assert.Contains("LevelLabel: 6", player.Show());
     }
+
+    [Fact]
+    public void TheDiamondPriceViewOfLevelElevenStepsOnLikeTheOthers()
+    {
+        var player = Slot.Play(GameLogicList.glMythicMaiden, Diamonds);
+        PersistenceManager.SetInt("ratePopup", 1);
+        PersistenceManager.SetInt("googlePlusPopup", 1);
+        var logic = GameContext.GameLogic;
+        while (logic.getCurrentLevel() < 9)
+        {
+            logic.Spin();
+        }
+        Slot.Enter("MythicMaiden");
+
+        Slot.Spin(player, "CheckNextLevel");
+        Slot.RunUntil(() => player.Command("tap OkButton") && Showing("SameBetMoreDiamonds"));
+        Assert.Contains("CurrentDiamondsLabel: 2", player.Show());
+        player.Command("wait 1");
+        player.Command("tap OkButton");
+        Slot.RunUntil("Idle");
+    }
 }

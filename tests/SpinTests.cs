@@ -92,7 +92,7 @@ public class SpinTests
         string show = player.Show();
         Assert.Contains("CoinsLabel: 2040", show);
         Assert.Contains("WinLabel: 50", show);
-        Assert.Contains("Game: coins 2040, bet 10, win 50, level 1 (10%), state Idle", show);
+        Assert.Contains("Game: coins 2040, bet 10, win 50, level 1 (10%), state Idle, sound on", show);
     }
 
     [Fact]
