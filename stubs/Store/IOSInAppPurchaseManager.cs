@@ -1,27 +1,22 @@
-// Stand-in for the in-app store plug-in: products with prices; answers come at the next frame; a purchase fails unless the host marks it paid.
+// Stand-in for the in-app store plug-in: products at one price; answers come at the next frame; a purchase fails unless the host marks it paid.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class IOSInAppPurchaseManager
 {
 	/// <summary>Host side (tests): the next purchase is paid (then this resets to false).</summary>
 	public static bool PayNext;
-	/// <summary>Host side: product prices by id; other ids cost DefaultPrice.</summary>
-	public static readonly Dictionary<string, float> Prices = new Dictionary<string, float>();
-	public static float DefaultPrice = 0.99f;
-	public static string CurrencyCode = "USD";
+	/// <summary>Every product's price.</summary>
+	const float Price = 0.99f;
+	const string CurrencyCode = "USD";
 
 	private static IOSInAppPurchaseManager instance = new IOSInAppPurchaseManager();
 
-	/// <summary>Host side: a fresh store (not loaded, no listeners), nothing paid, default prices.</summary>
+	/// <summary>Host side: a fresh store (not loaded, no listeners), nothing paid.</summary>
 	public static void Reset()
 	{
 		instance = new IOSInAppPurchaseManager();
 		PayNext = false;
-		Prices.Clear();
-		DefaultPrice = 0.99f;
-		CurrencyCode = "USD";
 	}
 
 	public static IOSInAppPurchaseManager Instance
@@ -51,9 +46,7 @@ public class IOSInAppPurchaseManager
 
 	public IOSProductTemplate GetProductById(string id)
 	{
-		float price;
-		if (!Prices.TryGetValue(id, out price)) price = DefaultPrice;
-		return new IOSProductTemplate { id = id, price = price, currencyCode = CurrencyCode };
+		return new IOSProductTemplate { id = id, price = Price, currencyCode = CurrencyCode };
 	}
 
 	public void BuyProduct(string id)
