@@ -15,15 +15,11 @@ public sealed class ServedConfig : IDisposable
     private readonly ConfigServer server;
     private readonly string saved = Configuration.Instance.configServer;
 
+    /// <summary>Configuration.Instance may be read before TestGame.Start sets the resources root.</summary>
     static ServedConfig()
     {
-        UseSourceResources();
+        TestGame.UseSourceResources();
     }
-
-    /// <summary>Configuration.Instance may be read before TestGame.Start sets the resources root.</summary>
-    public static void UseSourceResources() => EngineHost.ResourcesRoot = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "src", "Resources");
-
-    private static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string file = "") => file;
 
     public ServedConfig()
     {
@@ -154,7 +150,7 @@ public class ConfigTests
 
     private static void UseStore(GameType type, IPersistance store)
     {
-        ServedConfig.UseSourceResources();
+        TestGame.UseSourceResources();
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(PersistenceManager).TypeHandle);
         typeof(PersistenceManager).GetField("persistance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, store);
         Configuration.Instance.gameType = type;

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
-using System.Text;
 using System.Threading;
 using GameLogic;
 using UnityEngine;
@@ -10,34 +7,11 @@ using Xunit;
 
 public class GameLogicTests
 {
-    /// <summary>The shipped configs, some replaced by a test's own JSON.</summary>
-    class TestConfig : FileBasedConfigProfider
-    {
-        readonly Dictionary<string, string> replaced = new Dictionary<string, string>();
-
-        public TestConfig(params string[] nameAndJson) : base(Path.Combine(EngineHost.ResourcesRoot, "config") + "/")
-        {
-            for (int i = 0; i < nameAndJson.Length; i += 2)
-                replaced[subfolder + nameAndJson[i]] = nameAndJson[i + 1];
-        }
-
-        protected override MemoryStream GetConfig(string path)
-        {
-            string json;
-            return replaced.TryGetValue(path, out json) ? new MemoryStream(Encoding.UTF8.GetBytes(json)) : base.GetConfig(path);
-        }
-    }
-
     public GameLogicTests()
     {
         EngineHost.Reset();
-        EngineHost.ResourcesRoot = Root();
+        TestGame.UseSourceResources();
         EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "gamelogic-" + Guid.NewGuid().ToString("N"));
-    }
-
-    static string Root([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "src", "Resources"));
     }
 
     static GameLogicWrapper Logic(GameLogicList mechanic, IIOService config)
@@ -60,8 +34,8 @@ public class GameLogicTests
     [Fact]
     public void GiftCoinsComeAfterTheirTime()
     {
-        var game = File.ReadAllText(Path.Combine(Root(), "config", "game.bytes")).Replace("\"giftSeconds\": 3600", "\"giftSeconds\": 2");
-        var logic = Logic(GameLogicList.glMythicMaiden, new TestConfig("game", game));
+        var game = File.ReadAllText(Path.Combine(EngineHost.ResourcesRoot, "config", "game.bytes")).Replace("\"giftSeconds\": 3600", "\"giftSeconds\": 2");
+        var logic = Logic(GameLogicList.glMythicMaiden, new Slot.Config("game", game));
         long coins = logic.Coins.Value;
         Assert.False(logic.Coins.IsGiftCoins);
         Assert.Equal(0, logic.Coins.TakeGiftCoins());

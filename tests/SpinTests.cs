@@ -10,7 +10,8 @@ using Xunit;
 /// <summary>A slot scene reached from the start, over a slot logic whose reels stop where a test says.</summary>
 public static class Slot
 {
-    class Config : FileBasedConfigProfider
+    /// <summary>The shipped configs, the one named replaced by a test's own JSON.</summary>
+    public class Config : FileBasedConfigProfider
     {
         readonly string name, json;
 

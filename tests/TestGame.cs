@@ -17,10 +17,13 @@ public static class TestGame
 
     private static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string file = "") => file;
 
+    /// <summary>Resources.Load reads the game's src/Resources.</summary>
+    public static void UseSourceResources() => EngineHost.ResourcesRoot = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "src", "Resources");
+
     /// <summary>setup runs after the resets, before the boot (service settings the start reads).</summary>
     public static GamePlayer Start(string dataPath, bool slotMode = false, Action setup = null)
     {
-        EngineHost.ResourcesRoot = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "src", "Resources");
+        UseSourceResources();
         EngineHost.Reset();
         com.unitybridge.android.Bridge.Reset();
         IOSInAppPurchaseManager.Reset();
