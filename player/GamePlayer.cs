@@ -93,7 +93,8 @@ public class GamePlayer
                 Frame();
                 break;
             case "swipe":
-                FingerGestures.Swipe(SceneKit.Find(argument));
+                // The first of that name that a finger can select: one with an enabled collider.
+                FingerGestures.Swipe(SceneKit.Find(argument, go => go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled));
                 Frame();
                 break;
             case "drop":

@@ -200,8 +200,13 @@ public static class Minigames
         pusher.AddComponent<Pusher>().anim = push;
         SceneKit.Child<PusherTopSurface>("PusherTop", t);
         var checker = SceneKit.Child<NoCoinChecker>("NoCoinChecker", t);
-        // The hint's text blinks with the pointer.
-        SceneKit.Get<Animation>(SceneKit.Child<Pointer>("Pointer", t), "font").gameObject.AddComponent<UILabel>().text = "Drop a coin";
+        // The pointer's blink clip loops; the event at the end of each cycle lets the pointer stop it. The hint's text blinks with it.
+        var pointer = SceneKit.Node("Pointer", t).AddComponent<Pointer>();
+        pointer.anim = SceneKit.Clips(pointer.gameObject, "Blink", 1f);
+        pointer.anim.clip.wrapMode = WrapMode.Loop;
+        pointer.anim.clip.events = new[] { new AnimationEvent { functionName = "OnStopBlink", time = 1f } };
+        SceneKit.Wire(pointer, 0);
+        SceneKit.Get<Animation>(pointer, "font").gameObject.AddComponent<UILabel>().text = "Drop a coin";
         SceneKit.Child<UICoin3D>("UICoin3D", t).tweenRotation.style = UITweener.Style.Loop;
 
         GameObject over = SceneKit.Node("GameOver", t);
@@ -218,8 +223,10 @@ public static class Minigames
 
         GameObject more = SceneKit.Node("MoreCoinsPopup", t);
         more.SetActive(false);
-        var moreCoins = SceneKit.Add<MoreCoinsPopup>(more);
+        // Its PopupWindow is the game-over dialog, set before the rest is wired.
+        var moreCoins = more.AddComponent<MoreCoinsPopup>();
         moreCoins.PopupWindow = dialog;
+        SceneKit.Wire(moreCoins, 0);
         Hook(root, "Cancel", more.transform, moreCoins, "OnClickCancel");
         GameObject notEnough = SceneKit.Node("NotEnoughCoinPopup", t);
         notEnough.SetActive(false);

@@ -175,15 +175,15 @@ public static class SceneKit
         return name.Length == 0 ? field : char.ToUpperInvariant(name[0]) + name.Substring(1);
     }
 
-    /// <summary>The active object of that name, or any of that name when none is active.</summary>
-    public static GameObject Find(string name)
+    /// <summary>The first active object of that name that fits (any, when no test is given), or any of that name when none does.</summary>
+    public static GameObject Find(string name, Predicate<GameObject> fits = null)
     {
         GameObject any = null;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
             if (t.gameObject.name == name)
             {
-                if (t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy && (fits == null || fits(t.gameObject)))
                 {
                     return t.gameObject;
                 }

@@ -88,7 +88,7 @@ public class MoreCoinsPopup : MonoBehaviour
 	private void PaymentManager_MinigamePurchaseSucceeded(object sender, PurchaseArgs purchaseArgs)
 	{
 		Singleton<CoinManager>.Instance.Increase(purchaseArgs.Coins);
-		BaseGenericSingleton<PopupsManager>.Instance.purchaseConfirmationPopup.Show(purchaseArgs.Coins);
+		BaseGenericSingleton<PopupsManager>.Instance.purchaseConfirmationPopup.Show(purchaseArgs.Coins, null);
 		ContinueGame();
 	}
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
@@ -123,7 +124,11 @@ public class AdsTests
             foreach (UIButton button in Object.FindObjectsOfType<UIButton>())
             {
                 player.Command("tap " + button.name);
-                Assert.Matches("(?i)StateLabel: \\w*" + provider + ": .*" + (button.name.StartsWith("CanShow") ? "True" : ""), player.Show());
+                // The button's own answer: it names the provider and the ad type, and only a CanShow answers True.
+                string answer = Regex.Match(player.Show(), "StateLabel: (.*)").Groups[1].Value;
+                Assert.Contains(provider, answer, System.StringComparison.OrdinalIgnoreCase);
+                Assert.Contains(Regex.Replace(button.name, "^(CanShow|Show)+|Button$", ""), answer, System.StringComparison.OrdinalIgnoreCase);
+                Assert.Equal(button.name.StartsWith("CanShow"), answer.EndsWith(" True"));
             }
         }
     }

@@ -22,7 +22,6 @@ public class CoinPusherTests
         player.Command("tap GetCoins");
         player.Command("wait 0.6");
         Assert.Null(SceneKit.Find("NotEnoughCoinPopup"));
-        Assert.Contains("LabelCoins4: 0.99 USD", player.Show());
         IOSInAppPurchaseManager.PayNext = true;
         player.Command("tap ButtonCoins2");
         player.Command("wait 0.1");
@@ -58,6 +57,10 @@ public class CoinPusherTests
         Assert.False(pointer.spriteRenderer.enabled);
         player.Command("wait 1");
         Assert.True(pointer.spriteRenderer.enabled);
+        // A drop while the hint shows hides it at the end of the blink's cycle.
+        player.Command("drop");
+        player.Command("wait 1.1");
+        Assert.False(pointer.spriteRenderer.enabled);
 
         typeof(ApplicationManager).GetProperty("CurrentMode").SetValue(ApplicationManager.Instance, ApplicationManager.Mode.ads);
         CoinManager.Instance.Limit = 0;

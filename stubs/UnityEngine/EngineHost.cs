@@ -69,7 +69,7 @@ namespace UnityEngine
 		public static void Pause() { Broadcast(ONPAUSE, true); }
 		public static void Resume() { Broadcast(ONPAUSE, false); }
 
-		/// <summary>One frame: Start, FixedUpdate steps of scaled time, Update, coroutines, LateUpdate, end-of-frame coroutines, destruction.</summary>
+		/// <summary>One frame: Start, FixedUpdate steps of scaled time, Update, animation events, coroutines, LateUpdate, end-of-frame coroutines, destruction.</summary>
 		public static void Frame()
 		{
 			Time.frames++;
@@ -94,6 +94,7 @@ namespace UnityEngine
 					Run(FIXEDUPDATE);
 				Time.delta = delta;
 				Run(UPDATE);
+				Animation.SendEvents();
 				RunCoroutines(false);
 				Run(LATEUPDATE);
 				inEndOfFrame = true;
