@@ -93,8 +93,8 @@ public class GamePlayer
                 Frame();
                 break;
             case "swipe":
-                // The first of that name that a finger can select: one with an enabled collider.
-                FingerGestures.Swipe(SceneKit.Find(argument, go => go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled));
+                // The first of that name that a finger can select.
+                FingerGestures.Swipe(SceneKit.Find(argument, FingerGestures.Selectable));
                 Frame();
                 break;
             case "drop":

@@ -27,11 +27,17 @@ public class FingerGestures
 
 	public static void Swipe(GameObject target, Vector2 from, Vector2 to)
 	{
-		Collider collider = target != null ? target.GetComponent<Collider>() : null;
-		var e = new FingerMotionEvent(new Finger { PreviousPosition = from, Position = to }, collider != null && collider.enabled ? target : null);
+		var e = new FingerMotionEvent(new Finger { PreviousPosition = from, Position = to }, Selectable(target) ? target : null);
 		foreach (var gameObject in Object.FindObjectsOfType<GameObject>())
 		{
 			gameObject.SendMessage("OnFingerMove", e, SendMessageOptions.DontRequireReceiver);
 		}
+	}
+
+	/// <summary>Host side: a finger's raycast finds target (it has an enabled collider).</summary>
+	public static bool Selectable(GameObject target)
+	{
+		Collider collider = target != null ? target.GetComponent<Collider>() : null;
+		return collider != null && collider.enabled;
 	}
 }

@@ -70,7 +70,7 @@ namespace UnityEngine
 				}
 				float from = animation.passed, to = Mathf.Min(Time.time, animation.endTime) - animation.startTime;
 				animation.passed = to;
-				for (float cycle = (float)System.Math.Floor(from / played.length) * played.length; cycle <= to && animation.playing != null; cycle += played.length)
+				for (float cycle = (float)System.Math.Floor(from / played.length) * played.length; cycle <= to; cycle += played.length)
 					foreach (var e in played.events)
 						if (cycle + e.time > from && cycle + e.time <= to && animation.playing != null)
 							animation.gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
