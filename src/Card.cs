@@ -58,6 +58,7 @@ public class Card : MonoBehaviour, IPoolable {
   public void Free()
   {
     StopAnimation();
+    animated = false;
     gameObject.SetActive(false);
     FreeToUse = true;
   }

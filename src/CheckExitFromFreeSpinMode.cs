@@ -24,6 +24,10 @@ public class CheckExitFromFreeSpinMode : GameStateFsmAction
 				FinishState();
 			}
 		}
+		else
+		{
+			FinishState();
+		}
 	}
 
 	class ShowFinishFreeSpinPopupAction : ExecutingAction
@@ -39,13 +43,13 @@ public class CheckExitFromFreeSpinMode : GameStateFsmAction
 
 		public override void Execute()
 		{
-			// The handler is never removed, so each execution adds another subscription.
 			popup.HideWinPopup += Popup_Hided;
 			popup.FreeSpinsOutro(coins);
 		}
 
 		private void Popup_Hided(object sender, WinPopup.HideWinPopupArgs hideWinPopupArgs)
 		{
+			popup.HideWinPopup -= Popup_Hided;
 			InvokeNextActions();
 		}
 	}

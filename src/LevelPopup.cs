@@ -392,9 +392,9 @@ public class LevelPopup : MonoBehaviour
         gameLabel.text = this.game.Name;
 
         Splash splashData = this.game.Splash;
-        // A null request means the asset could not be requested, so the default splash is used
-        // without waiting.
-        AssetBundleRequest loadSplashRequest = this.assetsBundlesManager.LoadAssetFromAssetBundleAsync(splashData.PrefabName, splashData.AssetBundle, typeof (GameObject));
+        // A game without splash data, or a null request (the asset could not be requested), gets
+        // the default splash without waiting.
+        AssetBundleRequest loadSplashRequest = splashData == null ? null : this.assetsBundlesManager.LoadAssetFromAssetBundleAsync(splashData.PrefabName, splashData.AssetBundle, typeof (GameObject));
 
         GameObject splash;
         if (loadSplashRequest == null)

@@ -235,8 +235,7 @@ public class SlotColumnView : MonoBehaviour
 
   protected void QuickRotation()
   {
-    // Stays in the Rotation state, so a second Stop call rebuilds the same quick tween.
-    currentState = RotationState.Rotation;
+    currentState = RotationState.QuickRotation;
 
     float targetPosition = GetRotationTargetPosition();
 

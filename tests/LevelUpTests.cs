@@ -35,10 +35,16 @@ public class LevelUpTests
         Assert.Equal(2190, GameContext.GameLogic.Coins.Value);
     }
 
-    [Fact]
-    public void ALevelThatUnlocksAGameOffersPlayNowWhichLoadsIt()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ALevelThatUnlocksAGameOffersPlayNowWhichLoadsIt(bool withoutSplashData)
     {
         var player = Slot.Play(GameLogicList.glMythicMaiden, Diamonds);
+        if (withoutSplashData)
+        {
+            GameContext.GameFlow.Games.Find(g => g.Scene.Name == "Angler").Splash = null;
+        }
         Slot.Enter("MythicMaiden");
         player.Command("tap BetUpButton");
 
@@ -51,7 +57,7 @@ public class LevelUpTests
             Slot.RunUntil(() => Showing(view) && player.Show().Contains(label));
         }
         player.Command("wait 1");
-        // The splash bundle is not on this machine, so the view shows the default splash.
+        // The splash bundle is not on this machine (or the game names no splash), so the view shows the default splash.
         Assert.NotNull(SceneKit.Find("DefaultSplash(Clone)"));
 
         player.Command("tap PlayNowButton");

@@ -94,6 +94,14 @@ public class SpinTests
         Assert.Contains("CoinsLabel: 2040", show);
         Assert.Contains("WinLabel: 50", show);
         Assert.Contains("Game: coins 2040, bet 10, win 50, level 1 (10%), state Idle, sound on", show);
+
+        // A card freed to the pool while it pulses pulses again once used and animated anew.
+        Card card = UnityEngine.Object.FindObjectOfType<SlotsController>().columns[0].GetVisibleCardByIndex(1);
+        card.Animated = true;
+        card.Free();
+        card.Use();
+        card.Animated = true;
+        Assert.True(card.GetComponent<TweenScale>().enabled);
     }
 
     [Fact]
@@ -108,6 +116,25 @@ public class SpinTests
         Slot.RunUntil(() => Slot.State != "ShowSpinningAnimation");
         Assert.True(Time.time - time < 1, "stopped after " + (Time.time - time));
         Slot.RunUntil("Idle");
+    }
+
+    [Fact]
+    public void StoppedReelsStayQuickWhenTheSecondScatterLands()
+    {
+        // The first reel holds the second scatter: when it lands, the reels still turning spin on slowly (linear).
+        var player = Slot.Play(GameLogicList.glMythicMaiden, "{\"reels\":[[9],[9],[1],[2],[3]],\"lines\":[[1,1,1,1,1]],\"pays\":{}}");
+        Slot.Enter("MythicMaiden");
+        var reels = UnityEngine.Object.FindObjectOfType<SlotsController>().columns;
+        player.Command("tap SpinButton");
+        // The first reel's end bounce (its wind-up eases out too).
+        Slot.RunUntil(() => reels[0].GetComponent<TweenPosition>()?.method == UITweener.Method.EaseInOut);
+        Slot.RunUntil(() => reels[0].GetComponent<TweenPosition>().method == UITweener.Method.EaseOut);
+        player.Command("tap SpinButton");
+        Slot.RunUntil(() =>
+        {
+            Assert.DoesNotContain(reels, r => r.GetComponent<TweenPosition>().method == UITweener.Method.Linear);
+            return Slot.State != "ShowSpinningAnimation";
+        });
     }
 
     [Fact]

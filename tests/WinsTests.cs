@@ -61,6 +61,8 @@ public class WinsTests
         Slot.RunUntil("Idle");
         Assert.Equal(2000 - 10 + 10 * 50 + 200, GameContext.GameLogic.Coins.Value);
         Assert.All(reels, r => Assert.Equal(SlotColumnView.Direction.Forward, r.direction));
+        // The outro's close handler has left the popup's event.
+        Assert.Null(typeof(WinPopup).GetField("HideWinPopup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PopupsManager.Instance.inGamePopups.winPopup));
     }
 
     // A wild at stop 0 of the second reel stays frozen for two more spins.
