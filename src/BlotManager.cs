@@ -17,7 +17,8 @@ public class BlotManager : Singleton<BlotManager>
 	{
 		current += step;
 
-		if (current > max)
+		// Half a step of slack, so the sum of float steps still reaches max.
+		if (current > max + step / 2)
 			current = min;
 
 		return current;

@@ -39,7 +39,8 @@ public class DoublerManager : Singleton<DoublerManager>
 
 		PlayAnimation (DARKEN_IN);
 
-		// Tied to this object so DeactivateMode can cancel it.
+		// Tied to this object so DeactivateMode, or a later doubler, can cancel it.
+		LeanTween.cancel (gameObjectCached);
 		LeanTween.delayedCall (gameObjectCached, Singleton<Preferences>.Instance.DoublerDuration, DoublerTurnOff);
 
 		Messenger<Fruit.FruitType, string>.Broadcast (Events.MODE_BONUS_ENTER, Fruit.FruitType.DOUBLER, Const.DOUBLER);

@@ -65,8 +65,12 @@ public class PopupWithButton : AnimatedWinPopup
             AudioManager.PlaySound(this.soundKeyForHiding);
         }
 
-        float time = this.animator[this.hideAnimationClipName].length;
-        this.animator.Play(this.hideAnimationClipName);
+        float time = 0;
+        if (this.animator != null)
+        {
+            time = this.animator[this.hideAnimationClipName].length;
+            this.animator.Play(this.hideAnimationClipName);
+        }
 
         MasterAudio.FadeOutAllOfSound(this.soundKey, time);
         yield return new WaitForSeconds(time);

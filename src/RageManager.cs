@@ -48,8 +48,9 @@ public class RageManager : Singleton<RageManager>
         Messenger<Fruit.FruitType, string>.Broadcast(Events.MODE_BONUS_ENTER, Fruit.FruitType.RAGE, Const.RAGE);
         ParticleLeft.Play();
         ParticleRight.Play();
-        // The call is tied to this GameObject so that LeanTween.cancel in DeactivateRageModeSilent
-        // can drop it.
+        // The call is tied to this GameObject so that LeanTween.cancel, here for a later rage or in
+        // DeactivateRageModeSilent, can drop it.
+        LeanTween.cancel(gameObjectCached);
         LeanTween.delayedCall(gameObjectCached, Preferences.Instance.RageDuration, RageModeTurnOff);
     }
 
@@ -98,10 +99,10 @@ public class RageManager : Singleton<RageManager>
         var go = PathologicalGames.PoolManager.Pools[Const.FRUITS].Spawn(fruitName);
         var fruit = go.GetComponent<Fruit>();
 
+        go.position = new Vector3(position.x, position.y, FruitManager.Instance.GetZ());
+
         fruit.ProjectorTransform.localPosition = ProjectorHelper.Adjust(fruit.ProjectorTransform.localPosition,
             go.position);
-
-        go.position = new Vector3(position.x, position.y, FruitManager.Instance.GetZ());
         // A pooled instance can be reused, so clear any leftover velocity before the impulse.
         go.GetComponent<Rigidbody>().velocity = Vector3.zero;
         go.GetComponent<Rigidbody>()

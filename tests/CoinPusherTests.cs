@@ -68,5 +68,10 @@ public class CoinPusherTests
         Assert.Null(SceneKit.Find("NotEnoughCoinPopup"));
         Assert.NotNull(SceneKit.Find("GameOverOk"));
         Assert.False(pointer.spriteRenderer.enabled);
+        // A dialog without an animator hides on its button too.
+        SceneKit.Set(Object.FindObjectOfType<PopupWithButton>(), "animator", null);
+        player.Command("tap GameOverOk");
+        player.Command("wait 0.1");
+        Assert.Null(Object.FindObjectOfType<CoinPusherController>());
     }
 }

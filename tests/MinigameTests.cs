@@ -119,6 +119,21 @@ public class MinigameTests
         player.Command("wait 7");
         Assert.Equal(4 * one + 3, score.Total);
 
+        // A second doubler or rage while the first runs lasts its own time.
+        foreach (var (bonus, active) in new (string, System.Func<bool>)[] { (Const.DOUBLER, () => DoublerManager.Instance.IsDoublerActive), (Const.RAGE, () => RageManager.Instance.enabled) })
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                pool.Spawn(bonus);
+                player.Command("wait 0.1");
+                player.Command("swipe " + bonus);
+                player.Command("wait 4");
+            }
+            Assert.True(active());
+            player.Command("wait 3.5");
+            Assert.False(active());
+        }
+
         TimeOut(player);
         player.Command("tap BuyButton");
         player.Command("wait 0.1");
