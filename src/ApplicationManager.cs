@@ -111,6 +111,7 @@ public class ApplicationManager : BaseGenericSingleton<ApplicationManager> {
 		var factory = new UnityConfigProviderFactory();
 		factory.UpdateConfig(this);
 		Analytic.StartApplication();
+		Analytic.SendEventFormat("launch_day_{0}", Day);
 		if (LaunchNumber == 5) {
 			ScenesManager.Instance.LevelLoaded += ScenesManager_LevelLoaded;
 		}
@@ -137,7 +138,6 @@ public class ApplicationManager : BaseGenericSingleton<ApplicationManager> {
 		InitializeLaunchNumber();
         InitializeLaunchDay();
 		PersistenceManager.Save();
-        Analytic.SendEventFormat("launch_day_{0}", Day);
 	}
 
     private void InitializeLaunchDay() {

@@ -54,10 +54,10 @@ public class AudioManager : BaseGenericSingleton<AudioManager> {
             paused = true;
             wasMusic = manager.Music;
             wasSound = manager.Sound;
-            // These go through the saving setters, so the muted state stays persisted until
-            // RestoreSound runs.
-            manager.Music = false;
-            manager.Sound = false;
+            // The mute is not saved, so a launch after the app was killed while paused keeps the
+            // player's settings.
+            manager.SetMusic(false, false);
+            manager.SetSFX(false, false);
         }
     }
 

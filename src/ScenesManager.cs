@@ -101,7 +101,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
         {
             // Checked only while no load is running. In a game, Escape goes to the lobby; in a
             // lobby, it asks before quitting.
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (this.IsGame)
                 {

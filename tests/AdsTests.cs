@@ -38,6 +38,8 @@ public class AdsTests
 
         player.Command("tap SpinButton");
         Slot.RunUntil(() => !AudioManager.Instance.Sound);
+        // The mute while it shows is not saved.
+        Assert.Equal(1, PersistenceManager.GetInt(AudioManager.SFX_KEY, 1));
         Slot.RunUntil(() => AudioManager.Instance.Sound);
         player.Command("wait 0.5");
         Assert.Equal(1, Shown("interstitial", 0));

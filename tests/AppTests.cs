@@ -71,11 +71,17 @@ public class AppTests
         player.Command("wait 2");
         Assert.Equal("Lobby", Application.loadedLevelName);
 
-        player.Command("key Escape");
+        // Escape held for three frames asks once (its show sound plays once).
+        PopupsManager.Instance.exitConfirmationPopup.soundKeyForShowing = "ExitShowing";
+        for (int i = 0; i < 3; i++)
+        {
+            player.Command("key Escape");
+        }
         player.Command("wait 0.5");
         player.Command("tap OfferClose");
         player.Command("wait 0.5");
         Assert.True(PopupsManager.Instance.exitConfirmationPopup.IsShowing);
+        Assert.Single(MasterAudio.PlayingSounds, s => s == "ExitShowing");
         Assert.False(player.Command("tap YesButton"));
     }
 

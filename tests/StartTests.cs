@@ -17,6 +17,7 @@ public class StartTests
         Assert.True(ResourcesManager.Instance.IsTagConfigReady);
         Assert.Equal(1, ApplicationManager.Instance.LaunchNumber);
         Assert.Equal(1, ApplicationManager.Instance.Day);
+        Assert.Contains(AppsFlyer.Events, e => e.Key == "launch_day_1");
         Assert.Null(Object.FindObjectOfType<StartSceneController>());
 
         TestGame.Start(data);

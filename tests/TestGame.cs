@@ -36,6 +36,7 @@ public static class TestGame
         Messenger.RemoveAllListeners();
         GameContext.GameLogic = null;
         typeof(RatePopup).GetField("missionComplete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(Analytic).GetField("analitics", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         EngineHost.DataPath = dataPath;
         com.unitybridge.android.Bridge.SlotMode = slotMode;
         setup?.Invoke();

@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		internal static bool inFrame, inEndOfFrame;
 		internal static string loadedLevel = "";
 		static float fixedTime;
@@ -63,7 +63,7 @@ namespace UnityEngine
 			prefabs[name] = prefab;
 		}
 
-		/// <summary>The key is down (GetKey and GetKeyDown) during the next frame.</summary>
+		/// <summary>The key is held (GetKey) during the next frame; GetKeyDown only in the first frame of a hold (a press each frame).</summary>
 		public static void PressKey(KeyCode key) { pressed.Add(key); }
 
 		public static void Pause() { Broadcast(ONPAUSE, true); }
@@ -77,6 +77,8 @@ namespace UnityEngine
 			Time.unscaledTime += FrameDuration;
 			Time.delta = FrameDuration * Time.scale;
 			Time.current += Time.delta;
+			down = new HashSet<KeyCode>(pressed);
+			down.ExceptWith(keys);
 			keys = pressed;
 			pressed = new HashSet<KeyCode>();
 			inFrame = true;
@@ -125,6 +127,7 @@ namespace UnityEngine
 			prefabs.Clear();
 			keys.Clear();
 			pressed.Clear();
+			down.Clear();
 			Resources.cache.Clear();
 			PlayerPrefs.Drop();
 			inFrame = inEndOfFrame = QuitRequested = false;
