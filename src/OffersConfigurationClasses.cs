@@ -79,17 +79,20 @@ public class Database {
 		}
 			
 				
+		SQLiteQuery result = null;
 		try{
 			Open();
 			string _select = string.Format("SELECT CASE WHEN EXISTS ({0}) THEN CAST(1 AS BIT) ELSE CAST(0 AS BIT) END AS 'allowed';",select.Replace(';',' '));
 
-			SQLiteQuery result = new SQLiteQuery(sqLiteDb,_select);
+			result = new SQLiteQuery(sqLiteDb,_select);
 			result.Step();
 			
 			allowed = (1 == result.GetInteger("allowed"));
 			Logger.LogFormat("CheckOfferCondition - result {0}", Logger.Categories.DATABASE, allowed);
 			result.Release();
 		} catch (Exception ex) {
+			if (result != null)
+				result.Release();
 			Logger.LogErrorFormat("FAILURE: CheckOfferCondition_at {0}", Logger.Categories.DATABASE, ex.Message);
 			Analytic.SendEvent(string.Format("CheckOfferCondition _{0}",ex.Message));
 		} finally {
@@ -109,8 +112,9 @@ public class Database {
 
 		try{
 			Open();
-			string _query = string.Format("SELECT * FROM Offers WHERE type = 0 ORDER BY id DESC LIMIT {0} ;",numRows);
+			string _query = string.Format("SELECT * FROM Offers WHERE type = ? ORDER BY id DESC LIMIT {0} ;",numRows);
 			result = new SQLiteQuery(sqLiteDb,_query);
+			result.Bind(type);
 
 		}catch(Exception ex){
 			Close();
@@ -330,6 +334,7 @@ public class Database {
 		
 		res.Add("success",0);
 		res.Add("value",0);
+		SQLiteQuery result = null;
 		try {
 			if (string.IsNullOrEmpty(condition.query)){
 				Analytic.SendEvent(string.Format("ERROR: CheckOfferCondition - empty query _{0}",""));
@@ -337,13 +342,15 @@ public class Database {
 			} 
 			
 			Open();
-			SQLiteQuery result = new SQLiteQuery(sqLiteDb,condition.query);
+			result = new SQLiteQuery(sqLiteDb,condition.query);
 			result.Step();
 			res["value"] = result.GetInteger("result");
 			res["success"] = 1;
 			Logger.LogFormat("CheckOfferCondition - result {0}", Logger.Categories.DATABASE, res);
 			result.Release();
 		} catch (Exception ex) {
+			if (result != null)
+				result.Release();
 			Logger.LogErrorFormat("FAILURE: GetDB_Value {0}", Logger.Categories.DATABASE, ex.Message );
 			Analytic.SendEvent(string.Format("GetDB_Value _{0}",ex.Message));
 		} finally {
@@ -374,11 +381,12 @@ public class Database {
 		int LastSessionEnd = -1;
 		try {
 			Open();
-			string _query = "SELECT started_at FROM Sessions ORDER BY id DESC LIMIT 1;";
+			// A session that never recorded its end (ended_at 0) counts from its start.
+			string _query = "SELECT MAX(started_at, ended_at) AS last_end FROM Sessions ORDER BY id DESC LIMIT 1;";
 			SQLiteQuery result = new SQLiteQuery(sqLiteDb,_query);	
 			
 			result.Step();
-			LastSessionEnd = result.GetInteger("started_at");
+			LastSessionEnd = result.GetInteger("last_end");
 			result.Release();
 		} catch (Exception ex) {
 			Logger.LogErrorFormat("FAILURE: GetLastSessionEnd {0}", Logger.Categories.DATABASE, ex.Message);

@@ -57,7 +57,7 @@ static public class OffersUtils
             case "!=":
                 return !left.Equals(right);
             default:
-                throw new ArgumentException("Invalid comparison operator: {0}", op);
+                throw new ArgumentException(string.Format("Invalid comparison operator: {0}", op));
         }
     }
 }

@@ -71,12 +71,16 @@ public class AdsTests
         DoubleGameTests.Double(player, 0.9);
         player.Command("tap HeadsButton");
         player.Command("wait 5.6");
-        Assert.Contains("OfferCoins: Watch a video for " + (2 * stake).ToString("0,0") + " coins", player.Show());
+        Assert.Contains("OfferCoins: Watch a video for " + (2 * stake).ToString("#,0") + " coins", player.Show());
 
         player.Command("tap OfferWatch");
         player.Command("wait 0.5");
         Assert.Equal(balance - stake + 2 * stake, GameContext.GameLogic.Coins.Value);
         Assert.Equal(1, Shown("video", 1));
+        var history = SceneKit.Get<Database>(Offers.OffersManager.Instance, "database").GetOffersHistory(1, Offers.OfferCategory.VIDEO_CONTENT);
+        Assert.True(history.Step());
+        Assert.Equal(1, history.GetInteger("converted"));
+        history.Release();
         Assert.DoesNotContain("OfferTitle", player.Show());
     }
 

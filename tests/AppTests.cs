@@ -16,6 +16,11 @@ public class AppTests
         player.Command("tap Music");
         Assert.Equal(0, MasterAudio.PlaylistMasterVolume);
         player.Command("quit");
+        // The first session lasted 1000 s: the next one's absence counts from its end.
+        var db = new SQLiteDB();
+        db.Open(Path.Combine(data, "data6.db"));
+        new SQLiteQuery(db, "UPDATE Sessions SET started_at = started_at - 1000").Step();
+        db.Close();
 
         TestGame.Start(data);
         Assert.False(AudioManager.Instance.Music);
@@ -23,16 +28,15 @@ public class AppTests
         Assert.Equal(0, MasterAudio.PlaylistMasterVolume);
         Assert.Equal(1, MasterAudio.MasterVolumeLevel);
 
-        var db = new SQLiteDB();
         db.Open(Path.Combine(data, "data6.db"));
-        var sessions = new SQLiteQuery(db, "SELECT launch_day, launch_num, ended_at FROM Sessions ORDER BY id");
+        var sessions = new SQLiteQuery(db, "SELECT launch_day, launch_num, ended_at, passed_since_previous FROM Sessions ORDER BY id");
         var rows = new List<string>();
         while (sessions.Step())
         {
-            rows.Add(sessions.GetInteger("launch_day") + "/" + sessions.GetInteger("launch_num") + "/" + (sessions.GetInteger("ended_at") > 0));
+            rows.Add(sessions.GetInteger("launch_day") + "/" + sessions.GetInteger("launch_num") + "/" + (sessions.GetInteger("ended_at") > 0) + "/" + (sessions.GetInteger("passed_since_previous") < 1000));
         }
         db.Close();
-        Assert.Equal(new[] { "1/1/True", "1/2/False" }, rows);
+        Assert.Equal(new[] { "1/1/True/True", "1/2/False/True" }, rows);
     }
 
     [Fact]

@@ -19,7 +19,7 @@ public class OffersTests
         var player = Resume();
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("OfferTitle: Double coins for an hour", player.Show());
-        Assert.Contains("OfferCoins: " + (500 * GameContext.GameLogic.MaxBet).ToString("0,0"), player.Show());
+        Assert.Contains("OfferCoins: " + (500 * GameContext.GameLogic.MaxBet).ToString("#,0"), player.Show());
 
         player.Command("tap OfferClose");
         player.Command("wait 0.2");
@@ -54,7 +54,7 @@ public class OffersTests
         player.Command("tap OfferBuy");
         player.Command("wait 0.2");
         Assert.Equal(coins + prize, GameContext.GameLogic.Coins.Value);
-        Assert.Contains("OfferReward: " + prize.ToString("0,0"), player.Show());
+        Assert.Contains("OfferReward: " + prize.ToString("#,0"), player.Show());
         Assert.Equal(0, Time.timeScale);
         player.Command("tap OfferOk");
         player.Command("wait 0.2");

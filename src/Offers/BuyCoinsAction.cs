@@ -100,10 +100,10 @@ namespace Offers
             text = paymentManager.GetProductPriceById(paymentManager.GetNativeSku(productInfo.real_product_was));
             InitializeLabel("RealProductWasLabelId", text);
 
-            text = (productInfo.virtual_product_is * bet).ToString("0,0");
+            text = (productInfo.virtual_product_is * bet).ToString("#,0");
             InitializeLabel("VirtualProductIsLabelId", text);
 
-            text = (productInfo.virtual_product_was * bet).ToString("0,0");
+            text = (productInfo.virtual_product_was * bet).ToString("#,0");
             InitializeLabel("VirtualProductWasLabelId", text);
 
             text = string.Format("{0}%", productInfo.virtual_gain_percents);

@@ -29,7 +29,7 @@ namespace Offers
 			var text = GetContextValue("LabelText");
 			if (text != null)
 			{
-				InitializeLabel("LabelId", string.Format(text, reward.ToString("0,0")));
+				InitializeLabel("LabelId", string.Format(text, reward.ToString("#,0")));
 			}
 
 			InitializeButton("ButtonId", Watch);

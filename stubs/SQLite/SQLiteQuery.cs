@@ -8,12 +8,19 @@ public class SQLiteQuery
 	private readonly SQLiteDB db;
 	private readonly sqlite3_stmt statement;
 	private bool hasRow;
+	private int bound;
 
 	public SQLiteQuery(SQLiteDB db, string sql)
 	{
 		this.db = db;
 		Check(raw.sqlite3_prepare_v2(db.Connection.Handle, sql, out statement));
 		db.Statements.Add(statement);
+	}
+
+	/// <summary>Binds the next ? of the statement to an integer.</summary>
+	public void Bind(int value)
+	{
+		Check(raw.sqlite3_bind_int(statement, ++bound, value));
 	}
 
 	/// <summary>Executes the statement or moves to the next row; false once it is done.</summary>
