@@ -11,7 +11,7 @@ public static class NGUITools
 	/// <summary>Instantiates the prefab under the parent, with a reset local pose and the parent's layer.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		if (parent != null)
 		{
 			Transform t = go.transform;
