@@ -137,7 +137,7 @@ public static class SceneKit
                     }
                     continue;
                 }
-                if (parent == null || depth > 4 || value as UnityEngine.Object != null || value != null)
+                if (parent == null || depth > 4 || value != null)
                 {
                     continue;
                 }
