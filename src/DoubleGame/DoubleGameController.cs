@@ -251,9 +251,8 @@ namespace DoubleGame
             }
 			
             yield return new WaitForSeconds(3.5f);
-            var offerLocationlocation = ScenarioLocation.DoublerLost;
             // The offer is based on the coins the player brought in, not the doubler balance.
-            BaseGenericSingleton<Offers.OffersManager>.Instance.EnterToOfferLocation(offerLocationlocation, this.startCoins);
+            BaseGenericSingleton<Offers.OffersManager>.Instance.EnterToOfferLocation(ScenarioLocation.DoublerLost, this.startCoins);
             yield return new WaitForSeconds(0.1f);
             this.FinishMinigame();
         }
@@ -370,8 +369,7 @@ namespace DoubleGame
 		
         private void UpdateWinLabel()
         {
-            string content = this.doubler.getCoins().ToString(CultureInfo.InvariantCulture);
-            this.winLabel.text = content;
+            this.winLabel.text = this.doubler.getCoins().ToString(CultureInfo.InvariantCulture);
         }
 		
         private IEnumerator Win(Coin coin)
