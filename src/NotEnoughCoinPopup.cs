@@ -72,8 +72,7 @@ public class NotEnoughCoinPopup : MonoBehaviour
 	private IEnumerator PlayHideAnimation()
 	{
 		anim.Play(ConstCoinPusher.ANIM_NECP_HIDE);
-		float time = anim[ConstCoinPusher.ANIM_NECP_HIDE].length;
-		yield return new WaitForSeconds(time);
+		yield return new WaitForSeconds(anim[ConstCoinPusher.ANIM_NECP_HIDE].length);
 	}
 
 	private void ShowBuyCoinsPopup()
