@@ -9,7 +9,7 @@ namespace GameLogic
         /// <summary>
         /// Unlike read, this overload names the session to read explicitly.
         /// </summary>
-        bool read_rij(string session_name);
+        bool read(string session_name);
 
         string getValue(string name);
         int getIntValue(string name);

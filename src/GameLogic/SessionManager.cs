@@ -39,10 +39,10 @@ namespace GameLogic
 
         public bool read()
         {
-            return read_rij(sessionName);
+            return read(sessionName);
         }
 
-        public bool read_rij(string session_name)
+        public bool read(string session_name)
         {
             var ms = io.GetProfile(session_name);
             if (ms == null)
