@@ -31,8 +31,7 @@ public class AnglerFreezer : Freezer
 	public Card GetCardCopy(GameWinCellRecord slotIndex)
 	{
 		var column = controller.columns[slotIndex.col];
-		var result = column.CopyVisibleCardByIndex(slotIndex.row);
-		return result;
+		return column.CopyVisibleCardByIndex(slotIndex.row);
 	}
 
 	/// <summary>
@@ -86,8 +85,7 @@ public class AnglerFreezer : Freezer
 
 	private bool ContainsKey(GameWinCellRecord gwcr)
 	{
-		var effect = GetEffectBy(gwcr);
-		return effect != null;
+		return GetEffectBy(gwcr) != null;
 	}
 
 	private Effect CreatEffect(Card card)

@@ -102,8 +102,7 @@ public class CheckNextLevel : GameStateFsmAction
 	private bool PopupWasShown(string popupName)
 	{
 		// Missing key reads as -1, meaning never shown.
-		bool result = PersistenceManager.GetInt(popupName, -1) > 0;
-		return result;
+		return PersistenceManager.GetInt(popupName, -1) > 0;
 	}
 
 	private void ShowPopup(string popupName)

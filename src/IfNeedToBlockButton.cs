@@ -29,8 +29,7 @@ public class IfNeedToBlockButton : ConditionState
 
     protected override bool Condition()
     {
-        var gameLogic = GameContext.GameLogic;
-        return Check(gameLogic);
+        return Check(GameContext.GameLogic);
     }
 
     private static bool FreeSpinsChange(GameLogicWrapper gameLogic)

@@ -175,8 +175,7 @@ public class LevelPopup : MonoBehaviour
         List<Game> gamesWithLevel = this.gameFlow.GetGamesWithLevel(this.diamondsLogic.CurrentLevel);
         if (gamesWithLevel.Count > 0)
         {
-            Game result = gamesWithLevel[0];
-            return result;
+            return gamesWithLevel[0];
         }
         return null;
     }

@@ -40,8 +40,7 @@ public class ShowFreeSpinsIntro : GameStateFsmAction
         {
             if (record.classWin == GameClassWin.cwFreeSpin)
             {
-                var action = new ShowPopupAction(winPopup, record.classWin, record.value);
-                return action;
+                return new ShowPopupAction(winPopup, record.classWin, record.value);
             }
         }
 

@@ -131,8 +131,7 @@ public class ShowTotalWinPopup : GameStateFsmAction
             {
                 if (record.classWin == GameClassWin.cw5OfKind)
                 {
-                    var action = new ShowPopupAction(winPopup, record.classWin, record.value);
-                    return action;
+                    return new ShowPopupAction(winPopup, record.classWin, record.value);
                 }
             }
         }
@@ -149,8 +148,7 @@ public class ShowTotalWinPopup : GameStateFsmAction
                 record.classWin == GameClassWin.cwExtraBig ||
                 record.classWin == GameClassWin.cwUltraBig)
             {
-                var action = new ShowPopupAction(winPopup, record.classWin, record.value);
-                return action;
+                return new ShowPopupAction(winPopup, record.classWin, record.value);
             }
         }
 

@@ -57,8 +57,7 @@ public class SlotsController : MonoBehaviour {
   public Card GetCard(GameLogic.GameWinCellRecord slotIndex)
   {
     SlotColumnView slotColumnView = columns[slotIndex.col];
-    Card card = slotColumnView.GetVisibleCardByIndex(slotIndex.row);
-    return card;
+    return slotColumnView.GetVisibleCardByIndex(slotIndex.row);
   }
 
   public IList<Card> GetCards(GameLogic.GameWinCellRecord[] indexes)
