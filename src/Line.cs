@@ -239,7 +239,7 @@ public class Line : MonoBehaviour, IPoolable
 
 	private Vector2 GetScreenSize()
 	{
-		var screenSize = (Vector2)NGUITools.screenSize;
+		var screenSize = NGUITools.screenSize;
 		// Uses the longer side as x and shorter as y so orientation does not matter.
 		return new Vector2(Mathf.Max(screenSize.x, screenSize.y), Mathf.Min(screenSize.x, screenSize.y));
 	}
