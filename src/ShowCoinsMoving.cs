@@ -18,9 +18,9 @@ public class ShowCoinsMoving : GameStateFsmAction
         base.OnEnter();
  
         var spinResult = GameLogic.SpinResult;
-        var showAllLines = new LinearMultyAction(coinsController.GetShowCoinsMovingAction(spinResult.TotalWin));
+        var showCoinsMoving = new LinearMultyAction(coinsController.GetShowCoinsMovingAction(spinResult.TotalWin));
 
-        showAllLines.Execute();
+        showCoinsMoving.Execute();
 
         FinishState();
     }
