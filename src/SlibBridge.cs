@@ -91,8 +91,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public static bool IsHybridConfigurationReady()
     {
-        bool result = CallStaticIntToBool("IsHCNF_Ready");
-        return result;
+        return CallStaticIntToBool("IsHCNF_Ready");
     }
 
     public void LaunchPckg(string package)
@@ -103,8 +102,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public string GetAssetLocalUrl(string assetName)
     {
-        string result = CallStaticString("GetAsset_URL", assetName);
-        return result;
+        return CallStaticString("GetAsset_URL", assetName);
     }
 
     public void CacheAsset(string assetName, string assetUrl)
@@ -140,32 +138,27 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public string GetHybridUnorderedSecretPortals(string packageName)
     {
-        string result = CallStaticString("GetUnorderedSync", packageName);
-        return result;
+        return CallStaticString("GetUnorderedSync", packageName);
     }
 
     public string GetHybridSecretPortal(string packageName)
     {
-        string result = CallStaticString("GetSyncSlot", packageName);
-        return result;
+        return CallStaticString("GetSyncSlot", packageName);
     }
 
     public bool IsSyncSlotAvailable()
     {
-        bool result = CallStaticIntToBool("IsSyncSlotAvailable");
-        return result;
+        return CallStaticIntToBool("IsSyncSlotAvailable");
     }
 
     public string GetHybridConfiguration()
     {
-        string result = CallStaticString("GetHCNF");
-        return result;
+        return CallStaticString("GetHCNF");
     }
 
     public static string GetPackageName()
     {
-        string result = CallStaticString("GetPackageName");
-        return result;
+        return CallStaticString("GetPackageName");
     }
 
     public static bool IsNotificationSync()
@@ -362,8 +355,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     private static bool IsNativeComponentReady()
     {
-        bool result = CallStaticIntToBool("IsReady");
-        return result;
+        return CallStaticIntToBool("IsReady");
     }
 
     /// <summary>
@@ -481,8 +473,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     private static string GetAdditionalSyncInfo()
     {
-        string result = CallStaticString("GetAdditionalSyncInfo");
-        return result;
+        return CallStaticString("GetAdditionalSyncInfo");
     }
 
     /// <summary>
@@ -535,8 +526,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
         try
         {
-            var result = AndroidJavaClass.CallStatic<int>(methodName, args);
-            return result > 0;
+            return AndroidJavaClass.CallStatic<int>(methodName, args) > 0;
         }
         catch (Exception exc)
         {
