@@ -87,8 +87,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
     {
         // Loads every text asset under Localization/<language>, e.g. Localization/EN.
         string path = string.Format("Localization/{0}", language);
-        var result = LoadLocalizationFilesFromFolder(path);
-        return result;
+        return LoadLocalizationFilesFromFolder(path);
     }
 
     public Slots.GameFlow.GameFlow LoadGlobalGameFlow()
@@ -119,8 +118,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
     private static T DataFromJson<T>(string text)
     {
         var converter = new JSONDataSerializer();
-        T data = converter.Deserialize<T>(text);
-        return data;
+        return converter.Deserialize<T>(text);
     }
 
     private static T LoadDataFromJson<T>(string path)
@@ -264,8 +262,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
         private int GetLastConfigVersion()
         {
             var defaultConfigVersion = Configuration.Instance.configVersion;
-            var lastConfigVersion = PersistenceManager.GetInt(LAST_CONFIG_VERSION_KEY, defaultConfigVersion);
-            return lastConfigVersion;
+            return PersistenceManager.GetInt(LAST_CONFIG_VERSION_KEY, defaultConfigVersion);
         }
 
         private IEnumerator LoadConfig(string configFolder, string configVersionsFileName)
@@ -309,8 +306,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
         private string LoadConfigJsonFromResources()
         {
             var configFile = (TextAsset) resourcesManager.Load("Configuration/TagConfig");
-            var text = configFile.text;
-            return text;
+            return configFile.text;
         }
 
         private IEnumerator LoadTagConfig(string configUrl, int version)
@@ -357,8 +353,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
                 // Only the first zip entry is read; further entries are ignored.
                 zipInputStream.GetNextEntry();
                 byte[] data = StreamUtils.GetBytesFromStream(zipInputStream);
-                var text = Encoding.UTF8.GetString(data, 0, data.Length);
-                return text;
+                return Encoding.UTF8.GetString(data, 0, data.Length);
             }
         }
 
