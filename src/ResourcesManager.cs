@@ -243,9 +243,9 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
                 string path = versionsConfig["AndroidConfigPath"];
                 result = new ConfigData() { ConfigVersion = configVersion, ConfigPath = path };
             }
-            catch (Exception arg)
+            catch (Exception ex)
             {
-                ReportError("Failed to read versions config " + arg.Message);
+                ReportError("Failed to read versions config " + ex.Message);
                 // On failure the tags are already applied here and null is returned, so the caller
                 // applies them a second time.
                 SetTagsFromLastConfig();
@@ -370,10 +370,10 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
         /// </summary>
         private void SetTagsFromLastConfig()
         {
-            var lastConfig = Configuration.Instance.configVersion;
+            var defaultConfigVersion = Configuration.Instance.configVersion;
             var lastSavedConfigVersion = GetLastConfigVersion();
             string configJson;
-            if (lastSavedConfigVersion > lastConfig)
+            if (lastSavedConfigVersion > defaultConfigVersion)
             { 
                 // A saved version with no saved text falls back to the built-in resource.
                 configJson = PersistenceManager.GetString(LAST_CONFIG_KEY, null);
@@ -385,9 +385,9 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
             else
             {
                 configJson = LoadConfigJsonFromResources();
-                if (lastSavedConfigVersion < lastConfig)
+                if (lastSavedConfigVersion < defaultConfigVersion)
                 {
-                    SaveConfig(configJson, lastConfig);
+                    SaveConfig(configJson, defaultConfigVersion);
                 }
             }
             SetTagsFromText(configJson);
