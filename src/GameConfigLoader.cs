@@ -73,8 +73,7 @@ public class GameConfigLoader {
 
     static T DataFromJson<T>(string text) {
         var serializer = new JSONDataSerializer();
-        T data = serializer.Deserialize<T>(text);
-        return data;
+        return serializer.Deserialize<T>(text);
     }
 
     void ReportError(string errror) {
@@ -84,8 +83,7 @@ public class GameConfigLoader {
 
     int GetLastConfigVersion() {
         int appConfigVersion = Configuration.Instance.gameConfigVersion;
-        int version = PersistenceManager.GetInt(LAST_CONFIG_VERSION_KEY, appConfigVersion);
-        return version;
+        return PersistenceManager.GetInt(LAST_CONFIG_VERSION_KEY, appConfigVersion);
     }
 
     IEnumerator LoadConfig(string configFolder, string configVersionsFileName) {
