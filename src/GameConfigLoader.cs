@@ -134,10 +134,10 @@ public class GameConfigLoader {
         return string.Format("{0}/gc{1}/", Application.persistentDataPath, version);
     }
 
-    void WriteConfigFilesToPersistentDataPath(byte[] tagConfigZip, int version) {
+    void WriteConfigFilesToPersistentDataPath(byte[] gameConfigZip, int version) {
         var dataFolder = GetPersistentDataFolder(version);
 
-        using (var inputStream = new MemoryStream(tagConfigZip)) {
+        using (var inputStream = new MemoryStream(gameConfigZip)) {
             using (var zipInputStream = new ZipInputStream(inputStream)) {
                 var entry = zipInputStream.GetNextEntry();
                 while (entry != null) {
