@@ -24,8 +24,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
     {
         get
         {
-            string currentScene = this.LoadedScene;
-            return this.IsSceneGame(currentScene);
+            return this.IsSceneGame(this.LoadedScene);
         }
     }
 
@@ -345,11 +344,10 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
     {
         Scene loadingScene = this.gameFlow.GetScene("Loading");
         Scene nextScene = this.gameFlow.GetScene(scene);
-        var action = new LinearMultyAction(new FunctionalityAction(this.StartSceneLoading),
+        return new LinearMultyAction(new FunctionalityAction(this.StartSceneLoading),
             new CoroutineAction(this, this.LoadLoadingScene(loadingScene)),
             new LoadAssetBundlesAction(nextScene, ResourcesManager.Instance),
             new CoroutineAction(this, this.LoadSceneCoroutine(nextScene)));
-        return action;
     }
 
     private IEnumerator LoadLoadingScene(Scene loadingScene)
