@@ -47,8 +47,7 @@ public abstract class ConfigProvider : IIOService {
         // throw.
         if (!string.IsNullOrEmpty(base64Profile)) {
             var profile = System.Convert.FromBase64String(base64Profile);
-            MemoryStream ms = new MemoryStream(profile);
-            return ms;
+            return new MemoryStream(profile);
         }
         return null;
     }

@@ -170,8 +170,7 @@ public class HybridPersistance : IPersistance
                 // Decodes exactly stream.Length bytes of the decrypted buffer.
                 string jsonData = Encoding.UTF8.GetString(stream.ToArray(), 0, (int) stream.Length);
                 var serializer = new JSONDataSerializer();
-                var persistance = serializer.Deserialize<HybridPersistance>(jsonData);
-                return persistance;
+                return serializer.Deserialize<HybridPersistance>(jsonData);
             }
             catch
             {
