@@ -10,8 +10,7 @@ public static class Analytic
     if (analitics != null)
       for (var i = 0; i < analitics.Length; ++i)
       {
-        var ana = analitics[i];
-        ana.SendOfferEvent(cat, act, ev, val);
+        analitics[i].SendOfferEvent(cat, act, ev, val);
       }
   }
 
@@ -20,15 +19,13 @@ public static class Analytic
     if (analitics != null)
       for (var i = 0; i < analitics.Length; ++i)
       {
-        var ana = analitics[i];
-        ana.SendEvent(name, optInfo);
+        analitics[i].SendEvent(name, optInfo);
       }
   }
 
   public static void SendEventFormat(string name, params object[] arguments)
   {
-    var result = string.Format(name, arguments);
-    SendEvent(result);
+    SendEvent(string.Format(name, arguments));
   }
 
   public static void StartApplication()
@@ -42,8 +39,7 @@ public static class Analytic
     // Unlike the other senders, this has no null check, so StartApplication must be called first.
     for (var i = 0; i < analitics.Length; ++i)
     {
-      var ana = analitics[i];
-      ana.SendPurchase(eventName, currency, revenue, productId);
+      analitics[i].SendPurchase(eventName, currency, revenue, productId);
     }
   }
 }
