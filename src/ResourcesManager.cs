@@ -87,8 +87,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
     {
         // Loads every text asset under Localization/<language>, e.g. Localization/EN.
         string path = string.Format("Localization/{0}", language);
-        var result = LoadLocalizationFilesFromFolder(path);
-        return result;
+        return LoadLocalizationFilesFromFolder(path);
     }
 
     public Slots.GameFlow.GameFlow LoadGlobalGameFlow()
@@ -119,8 +118,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
     private static T DataFromJson<T>(string text)
     {
         var converter = new JSONDataSerializer();
-        T data = converter.Deserialize<T>(text);
-        return data;
+        return converter.Deserialize<T>(text);
     }
 
     private static T LoadDataFromJson<T>(string path)
@@ -245,9 +243,9 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
                 string path = versionsConfig["AndroidConfigPath"];
                 result = new ConfigData() { ConfigVersion = configVersion, ConfigPath = path };
             }
-            catch (Exception arg)
+            catch (Exception ex)
             {
-                ReportError("Failed to read versions config " + arg.Message);
+                ReportError("Failed to read versions config " + ex.Message);
                 // On failure the tags are already applied here and null is returned, so the caller
                 // applies them a second time.
                 SetTagsFromLastConfig();
@@ -264,8 +262,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
         private int GetLastConfigVersion()
         {
             var defaultConfigVersion = Configuration.Instance.configVersion;
-            var lastConfigVersion = PersistenceManager.GetInt(LAST_CONFIG_VERSION_KEY, defaultConfigVersion);
-            return lastConfigVersion;
+            return PersistenceManager.GetInt(LAST_CONFIG_VERSION_KEY, defaultConfigVersion);
         }
 
         private IEnumerator LoadConfig(string configFolder, string configVersionsFileName)
@@ -309,8 +306,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
         private string LoadConfigJsonFromResources()
         {
             var configFile = (TextAsset) resourcesManager.Load("Configuration/TagConfig");
-            var text = configFile.text;
-            return text;
+            return configFile.text;
         }
 
         private IEnumerator LoadTagConfig(string configUrl, int version)
@@ -357,8 +353,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
                 // Only the first zip entry is read; further entries are ignored.
                 zipInputStream.GetNextEntry();
                 byte[] data = StreamUtils.GetBytesFromStream(zipInputStream);
-                var text = Encoding.UTF8.GetString(data, 0, data.Length);
-                return text;
+                return Encoding.UTF8.GetString(data, 0, data.Length);
             }
         }
 
@@ -375,10 +370,10 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
         /// </summary>
         private void SetTagsFromLastConfig()
         {
-            var lastConfig = Configuration.Instance.configVersion;
+            var defaultConfigVersion = Configuration.Instance.configVersion;
             var lastSavedConfigVersion = GetLastConfigVersion();
             string configJson;
-            if (lastSavedConfigVersion > lastConfig)
+            if (lastSavedConfigVersion > defaultConfigVersion)
             { 
                 // A saved version with no saved text falls back to the built-in resource.
                 configJson = PersistenceManager.GetString(LAST_CONFIG_KEY, null);
@@ -390,9 +385,9 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>, ITagConf
             else
             {
                 configJson = LoadConfigJsonFromResources();
-                if (lastSavedConfigVersion < lastConfig)
+                if (lastSavedConfigVersion < defaultConfigVersion)
                 {
-                    SaveConfig(configJson, lastConfig);
+                    SaveConfig(configJson, defaultConfigVersion);
                 }
             }
             SetTagsFromText(configJson);
