@@ -402,8 +402,7 @@ namespace Offers
             // AddAction ignores them.
             foreach (var actionData in offerUI.actionsData)
             {
-                var offerAction = actionsFactory.GetAction(actionData, elements);
-                AddAction(offerAction);
+                AddAction(actionsFactory.GetAction(actionData, elements));
             }
         }
 
@@ -476,14 +475,12 @@ namespace Offers
             var initialReward = tapJoy.InitialReward;
             if (initialReward > 0)
             {
-                var tapJoyOffers = provider.GetAdOffers("TapJoy");
-                foreach (var offer in tapJoyOffers)
+                foreach (var offer in provider.GetAdOffers("TapJoy"))
                 {
                     var offerUI = offer.ui_data;
                     if (offerUI != null && offerUI.confirmPopup != null)
                     {
-                        var confirmUI = offerUI.confirmPopup;
-                        ShowConfirmPopup(confirmUI, initialReward);
+                        ShowConfirmPopup(offerUI.confirmPopup, initialReward);
                         break;
                     }
                 }
@@ -498,9 +495,8 @@ namespace Offers
             var bundles = new List<string>(prefabsData.Count);
             foreach (var prefabData in prefabsData)
             {
-                var assetBundleName = manager.GetAssetBundleNameByUrl(prefabData.aseetBundleUrl,
-                    prefabData.aseetBundleVersion);
-                bundles.Add(assetBundleName);
+                bundles.Add(manager.GetAssetBundleNameByUrl(prefabData.aseetBundleUrl,
+                    prefabData.aseetBundleVersion));
             }
 
             return bundles;
@@ -614,8 +610,7 @@ namespace Offers
             var result = true;
             if (uiData != null && uiData.prefabData != null)
             {
-                var assetBundleUrl = uiData.prefabData.aseetBundleUrl;
-                result = !assetManager.IsNeedToPreloadAssetBundle(assetBundleUrl);
+                result = !assetManager.IsNeedToPreloadAssetBundle(uiData.prefabData.aseetBundleUrl);
                 if (result)
                 {
                     // check confirm popup
@@ -800,8 +795,7 @@ namespace Offers
             var view = NGUITools.AddChild(popupTemplate.gameObject, prefab);
             popupTemplate.view = view;
 
-            var animatedComponent = view.GetComponent<Animation>();
-            popupTemplate.animatedComponent = animatedComponent;
+            popupTemplate.animatedComponent = view.GetComponent<Animation>();
 
             popupTemplate.hideAnimationName = offerUI.hideAnimationName;
             popupTemplate.showAnimationName = offerUI.showAnimationName;
@@ -915,8 +909,7 @@ namespace Offers
             // Any positive time makes the offer a timed offer.
             if (offer.Data.time > 0)
             {
-                var timeOffer = CreateTimeOffer(offer);
-                StartCoroutine(ShowTimeOffer(timeOffer));
+                StartCoroutine(ShowTimeOffer(CreateTimeOffer(offer)));
             }
             else
             {
