@@ -40,8 +40,7 @@ public class DebugOffersProvider
 
         JSONDataSerializer serializer = new JSONDataSerializer();
         // Formatting.None produces compact JSON with no line breaks.
-        string jsonString = serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None));
     }
 
     public static string GetAdVideoOffer()
@@ -68,8 +67,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None));
     }
 
     public static string GetBuyCoinsOffer()
@@ -110,8 +108,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None));
     }
 
     public static string GetDoubleYourPurchaseOffer()
@@ -158,8 +155,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None));
     }
 
     public static string GetEvenMoreCoins()
@@ -211,8 +207,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Newtonsoft.Json.Formatting.None));
     }
 
     public static string GetExtraOfferAsgard()
@@ -330,8 +325,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Formatting.None));
     }
 
     public static string GetAdVideoReturn()
@@ -372,8 +366,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Formatting.None));
     }
 
     public static string GetAdVideoWithMultiplier()
@@ -412,8 +405,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Formatting.None));
     }
 
     public static string GetAdVideoWithReward()
@@ -453,8 +445,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Formatting.None));
     }
 
     public static string GetFirstDayOffer()
@@ -496,8 +487,7 @@ public class DebugOffersProvider
         };
 
         JSONDataSerializer serializer = new JSONDataSerializer();
-        string jsonString = serializer.Serialize(offerData, Formatting.None);
-        return string.Format("{0}", jsonString);
+        return string.Format("{0}", serializer.Serialize(offerData, Formatting.None));
     }
 
     /// <summary>
@@ -506,7 +496,7 @@ public class DebugOffersProvider
     /// </summary>
     private static ActionData GetBuyCoinsActionData(string index)
     {
-        ActionData action = new ActionData() {
+        return new ActionData() {
 				name = "BuyCoins",
 				context = new System.Collections.Generic.Dictionary<string, object>
 				{
@@ -517,7 +507,6 @@ public class DebugOffersProvider
 					{ "ButtonId", "Coins" + index + "Button" }
 				}
 			};
-        return action;
     }
 
 	/// <summary>
@@ -525,7 +514,7 @@ public class DebugOffersProvider
 	/// </summary>
 	private static OfferUIData GetConfirmPopup(string title = "PURCHASE SUCCESSFUL!")
 	{
-		OfferUIData confirmPopup = new OfferUIData {
+		return new OfferUIData {
 			prefabData = new PrefabData {
 				prefabName = "Confirmation",
 				aseetBundleUrl = "http://cdn.offers.example/a_offers_1_0/offer-confirmation.data",
@@ -546,7 +535,5 @@ public class DebugOffersProvider
 				}
 			}
 		};
-
-		return confirmPopup;
 	}
 }
