@@ -9,8 +9,7 @@ namespace Offers
         public ConfirmAction(ActionData data, UIElement[] elements, long reward)
             : base(data, elements)
         {
-            var fmt = reward.ToString("#,0");
-            InitializeLabel("LabelId", fmt);
+            InitializeLabel("LabelId", reward.ToString("#,0"));
         }
     }
 }
