@@ -9,16 +9,16 @@ namespace Offers
 	{
 		/// <summary>
 		/// First 30 failed loads of each ad type retry after 1 second; after that every retry waits
-		/// 120 seconds. Despite its name MAX_RELOAD_TIME is a count of fast retries, not a time.
+		/// 120 seconds.
 		/// </summary>
 		private const float FIRST_RELOAD_TIME = 1f;
 		private const float ORDINARY_RELOAD_TIME = 120f;
-		private const int MAX_RELOAD_TIME = 30;
+		private const int FIRST_RELOAD_COUNT = 30;
 
 		private bool wasClick;
 		private Chartboost listener;
         /// <summary>
-        /// Count of fast retries used so far; never reset, so once it reaches MAX_RELOAD_TIME all
+        /// Count of fast retries used so far; never reset, so once it reaches FIRST_RELOAD_COUNT all
         /// later retries stay slow for the rest of the session.
         /// </summary>
         private int wasRewardedReload;
@@ -291,7 +291,7 @@ namespace Offers
                 //Если реклама придет с ошибкой, то она нам никаков пользу не принесет, а только выжрет ресурсы
                 //проигрывателя, пусть он перезагружается достаточо медленно, но имеет шанс добавить хороших реклам
                 float reloadTime;
-			    if (this.wasInterstitialReload < ChartboostManager.MAX_RELOAD_TIME)
+			    if (this.wasInterstitialReload < ChartboostManager.FIRST_RELOAD_COUNT)
 			    {
 			        ++wasInterstitialReload;
 			        reloadTime = FIRST_RELOAD_TIME;
@@ -325,7 +325,7 @@ namespace Offers
                 //Если реклама придет с ошибкой, то она нам никаков пользу не принесет, а только выжрет ресурсы
                 //проигрывателя, пусть он перезагружается достаточо медленно, но имеет шанс добавить хороших реклам
                 float reloadTime;
-                if (this.wasRewardedReload < ChartboostManager.MAX_RELOAD_TIME)
+                if (this.wasRewardedReload < ChartboostManager.FIRST_RELOAD_COUNT)
                 {
                     this.LogMessage("Chartboost: RewardedVideo first time" + this.wasRewardedReload);
 
