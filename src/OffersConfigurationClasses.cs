@@ -447,17 +447,17 @@ public class Database {
 			Open();
 			
 			string _query = "SELECT Count(*) as num_rows FROM Sessions;";
-			SQLiteQuery q_continuous = new SQLiteQuery(sqLiteDb, _query);
+			SQLiteQuery sqlQuery = new SQLiteQuery(sqLiteDb, _query);
 			
-			q_continuous.Step();
+			sqlQuery.Step();
 			
-			int numLines = q_continuous.GetInteger("num_rows");
+			int numLines = sqlQuery.GetInteger("num_rows");
 			
 			Logger.LogFormat("NOTICE: IsFirstSessionLaunch num_rows {0}", Logger.Categories.DATABASE, numLines);
 			
 			result = (0 == numLines);
 			
-			q_continuous.Release();
+			sqlQuery.Release();
 		} catch (Exception ex) {
 			Logger.LogErrorFormat("FAILURE: PushStartSessionRecordstarted_at {0}", Logger.Categories.DATABASE, ex.Message); 
 			Analytic.SendEvent(string.Format("PushStartSessionRecordstarted_at _{0}",ex.Message));
