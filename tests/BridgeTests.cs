@@ -29,7 +29,7 @@ public class BridgeTests
             string icon = Png(7, 3);
             served.Tags(2, tags => tags["promo"] = new JObject { ["icon"] = icon });
             var player = TestGame.Start(TestGame.NewDataFolder(), setup: () => Bridge.SyncInfo = Sync("Promo Slots", "file:///missing/icon.png"));
-            ServedConfig.Until(player, () => SlibBridge.Instance.IsSyncDataReady(true, true));
+            ServedConfig.Until(player, () => SlibBridge.Instance.IsSyncDataReady(true, true) && Bridge.NotificationTexts.Count > 0);
 
             SyncGameInfo info = SlibBridge.Instance.LastSyncInfo;
             Assert.Equal("Promo Slots", info.name);
